@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AppSecurity : MonoBehaviour {
+
+	// Use this for initialization
+	void Awake () {
+		if(Application.sandboxType == ApplicationSandboxType.SandboxBroken){	//detect tools
+			Application.Quit();
+		}
+	}
+}

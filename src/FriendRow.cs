@@ -1,0 +1,15 @@
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+public class FriendRow : MonoBehaviour {
+
+    // Use this for initialization
+    void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,29 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LogoSplashController : MonoBehaviour {
+
+    public GameObject LogoObject;
+    public float LogoTime;
+    public float SplashTime;
+
+    void Awake()
+    {
+        SoundHelper soundObject = SoundHelper.GetInstance();
+        
+        
+    }
+
+	void Start () {
+        StartCoroutine(ShowSplash());
+    }
+
+    IEnumerator ShowSplash()
+    {
+        yield return new WaitForSeconds(SplashTime);
+		SceneManager.LoadScene("LogIn");
+    }
+    
+}
