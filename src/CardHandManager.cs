@@ -43,7 +43,7 @@ public class CardHandManager : MonoBehaviour
     {
         SitData sit = RoomData.GetInstance().GetSitData(sitId);
 
-        if (!sit.isEmpty && sit.cardStatus != SitManager._CARD_STATUS.NONE && sit.cardStatus != SitManager._CARD_STATUS.FOLDED)
+        if (!sit.isEmpty && sit.cardStatus != SitManager._CARD_STATUS.NOT_GIVEN && sit.cardStatus != SitManager._CARD_STATUS.FOLDED)
         {
             DirectLoadHand(sitId, sit.cardStatus, true);
             isCardDistributed = true;

@@ -234,7 +234,7 @@ public class SitManager : MonoBehaviour
     IEnumerator CoinsToTarget(bool isDealerTarget, int state = -1, int pid = -1)
     {
         int rand = Random.Range(0, 2);
-        SoundHelper.GetInstance().PlaySFX(SoundHelper.SOUND_FILE_ID.SFX_COIN_1 + rand);
+        SoundHelper.GetInstance().PlaySFX(SoundHelper.SOUND_FILE_ID.SFX_CHIP_01 + rand);
 
         for (int i = 0; i < 6; i++)
         {
