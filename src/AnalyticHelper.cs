@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AnalyticHelper
+{
+	public static void FireEvent(string eventName)
+	{
+		Debug.Log("ANALYTICS:: " + eventName);
+	}
+}
