@@ -32,6 +32,17 @@ public static class Host
         }
         else
         {
+            SFServerHelper sfs = SFServerHelper.GetInstance();
+            if (sfs != null)
+            {
+                try
+                {
+                    sfs.EndConnection();
+                }
+                catch (NullReferenceException)
+                {
+                }
+            }
             Engine.Reset();
         }
         Server.DataDir = dataDir ?? defaultDir;
@@ -152,16 +163,22 @@ public static class Host
 
     static void Click(string name)
     {
+        string error = "error: no active button " + name;
         foreach (GameObject g in Active())
         {
             Button b = g.GetComponent<Button>();
-            if (g.name == name && b != null && b.enabled && b.interactable)
+            if (g.name != name || b == null)
+            {
+                continue;
+            }
+            if (b.enabled && b.interactable)
             {
                 b.onClick.Invoke();
                 return;
             }
+            error = "error: button " + name + " is off";
         }
-        Out("error: no active button " + name);
+        Out(error);
     }
 
     static void TypeInto(string field, string text)

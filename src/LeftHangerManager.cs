@@ -90,13 +90,13 @@ public class LeftHangerManager : MonoBehaviour
 			{
 				if(min > 0 || hour > 0)
 				{
-					sec += 59;
+					sec += 60;
 					min--;
 					if(min < 0)
 					{
 						if(hour>0)
 						{
-							min += 59;
+							min += 60;
 							hour--;
 						}
 					}

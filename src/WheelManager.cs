@@ -378,11 +378,11 @@ public class WheelManager : MonoBehaviour {
 
 			if (sec < 0) {
 				if (min > 0 || hour > 0) {
-					sec += 59;
+					sec += 60;
 					min -= 1;
 
 					if (min < 0 && hour > 0) {
-						min += 59;
+						min += 60;
 						if (hour > 0) {
 							hour -= 1;
 						}
