@@ -28,7 +28,6 @@ public static class Host
             string proxy = "http://127.0.0.1:" + Server.Port;
             Environment.SetEnvironmentVariable("http_proxy", proxy);
             Environment.SetEnvironmentVariable("HTTP_PROXY", proxy);
-            Engine.PlayerPrefsPath = Path.Combine(Directory.CreateTempSubdirectory("3patti-").FullName, "PlayerPrefs.json");
         }
         else
         {
@@ -44,7 +43,20 @@ public static class Host
                 }
             }
             Engine.Reset();
+            // a new start is a new process on a new device: the scripts' statics, the Facebook session, the prefs
+            foreach (Type t in typeof(LogInController).Assembly.GetTypes())
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsClass && f.FieldType != typeof(string) && !f.FieldType.IsArray)
+                    {
+                        f.SetValue(null, null);
+                    }
+                }
+            }
+            Facebook.Unity.FB.LogOut();
         }
+        Engine.PlayerPrefsPath = Path.Combine(Directory.CreateTempSubdirectory("3patti-").FullName, "PlayerPrefs.json");
         Server.DataDir = dataDir ?? defaultDir;
         global::GameServer.GameServer.Log = s => Out(s);
         Engine.OnLog = s => Out("log: " + s);

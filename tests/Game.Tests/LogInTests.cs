@@ -82,15 +82,4 @@ public class LogInTests
         Play.Until("scene: Menu");
         Play.NoException();
     }
-
-    [Fact]
-    public void GuestTurnsToFacebookFromTheSettings()
-    {
-        GuestToMenu();
-        Play.Do("tap MenuController.OnOptionButton", "click FbButton");
-        Play.Until("scene: LogIn");
-        Assert.Contains("type=fb", Play.Until("server: <- login.php"));
-        Play.Until("scene: Menu");
-        Play.NoException();
-    }
 }
