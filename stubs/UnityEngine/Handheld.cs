@@ -1,13 +1,10 @@
-// Stand-in for the Unity engine: Handheld (vibration is only counted).
+// Stand-in for the Unity engine: Handheld (headless: there is no device to vibrate).
 namespace UnityEngine
 {
     public static class Handheld
     {
-        public static int vibrateCount;
-
         public static void Vibrate()
         {
-            vibrateCount++;
         }
     }
 }
