@@ -48,7 +48,7 @@ public static class Host
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsClass && f.FieldType != typeof(string) && !f.FieldType.IsArray)
+                    if (!f.IsLiteral && !f.IsInitOnly && !f.FieldType.IsValueType && f.FieldType != typeof(string) && !f.FieldType.IsArray)
                     {
                         f.SetValue(null, null);
                     }
@@ -249,8 +249,9 @@ public static class Host
         }
     }
 
-    public static void Screen()
+    public static List<string> ScreenLines()
     {
+        var lines = new List<string>();
         foreach (GameObject g in Active())
         {
             Text text = g.GetComponent<Text>();
@@ -273,8 +274,14 @@ public static class Host
             {
                 line += " " + Quote(text.text);
             }
-            Out(line);
+            lines.Add(line);
         }
+        return lines;
+    }
+
+    public static void Screen()
+    {
+        ScreenLines().ForEach(l => Out(l));
     }
 
     static string PathOf(Transform t)

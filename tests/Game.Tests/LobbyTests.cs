@@ -9,25 +9,6 @@ using Xunit;
 // The lobby's jobs (Menu scene), as a person runs them from the lobby, then the rules they rest on.
 public class LobbyTests
 {
-    // a login to the lobby, on a new device: no saved PlayerPrefs, no Facebook session, and none of the static state
-    // that Play.Start keeps from the last start (a new process would not have it)
-    static void ToMenu(string data = null, bool facebook = false)
-    {
-        Play.Start(data);
-        Play.UntilShown("GuestLogin [button]");
-        if (facebook)
-        {
-            Play.Do("tap LogInController.OnFBLoginClicked");
-        }
-        else
-        {
-            Play.Do("tap LogInController.OnGuestLogInClicked", "type GuestLogInManager.NameInput Dev", "tap GuestLogInManager.OnNameType",
-                "click Avatar2", "click OkButton");
-        }
-        Play.Until("scene: Menu");
-        Play.Frames(20);
-    }
-
     // the default User.get with pieces of text replaced (from, to, from, to ...)
     static string UserGet(params string[] fromTo)
     {
@@ -60,7 +41,7 @@ public class LobbyTests
     [Fact]
     public void LobbyShowsRoomsHeaderAndFirstHint()
     {
-        ToMenu();
+        Play.ToMenu();
         foreach (string room in new[] { "Classic", "JokersClub", "JoHukum", "Blind", "Private", "Elite" })
         {
             Play.Shows("/" + room + "Room(Clone) [button]");
@@ -79,7 +60,7 @@ public class LobbyTests
     [Fact]
     public void ProfileShowsTheUsersData()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Do("tap MenuController.OnProfileClick", "wait 1");
         Play.Shows("Profile/NameHolder/Name \"Dev\"");
         Play.Shows("Profile/LevelHolder/Level \"3\"");
@@ -96,7 +77,7 @@ public class LobbyTests
     [Fact]
     public void SettingsSwitchesLinksAndFacebookButton()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Do("tap MenuController.OnOptionButton", "wait 1");
         Play.Shows("Music On\"");
         Play.Shows("FbButton/Label \"Login\"");
@@ -127,7 +108,7 @@ public class LobbyTests
     [Fact]
     public void StoreListsPacksAndBuys()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Do("tap MenuController.OnAddCoinClick", "wait 3");
         Assert.Equal(6, Play.Screen().Count(l => l.Contains("StoreItem(Clone)/Chips \"")));
         Play.Do("tap StoreController.OnBuyButton 1", "wait 0.3");
@@ -144,7 +125,7 @@ public class LobbyTests
     [Fact]
     public void HourlyBonusCountsDownAndCollects()
     {
-        ToMenu(UserGet("\"bonus_time_left\": 0", "\"bonus_time_left\": 3"));
+        Play.ToMenu("Dev", UserGet("\"bonus_time_left\": 0", "\"bonus_time_left\": 3"));
         Play.Shows("LeftHanger/Timer \"0:00:0");
         Hidden("CollectBonus");
         Play.UntilShown("CollectBonus [button]", 10);
@@ -161,7 +142,7 @@ public class LobbyTests
     [Fact]
     public void WheelSpinsFreeThenForTickets()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Do("click WheelButton", "wait 1");
         Play.Shows("WinText \"Win Up to 50000 Chips!\"");
         Play.Shows("TicketsPerSpin \"3\"");
@@ -182,7 +163,7 @@ public class LobbyTests
     [Fact]
     public void WheelWarnsAndSendsNoSpinWithTooFewTickets()
     {
-        ToMenu(UserGet("\"tickets\": 5, \"bonus_time_left\": 0, \"fspin_time_left\": 0", "\"tickets\": 2, \"bonus_time_left\": 0, \"fspin_time_left\": 3600"));
+        Play.ToMenu("Dev", UserGet("\"tickets\": 5, \"bonus_time_left\": 0, \"fspin_time_left\": 0", "\"tickets\": 2, \"bonus_time_left\": 0, \"fspin_time_left\": 3600"));
         Play.Do("click WheelButton", "wait 1", "click Spin", "wait 0.5");
         Play.Shows("TicketWarning/Content/Message \"Not enough tickets!\"");
         Play.Shows("Wheel/Content/Spin [button]");
@@ -195,7 +176,7 @@ public class LobbyTests
     [Fact]
     public void FriendsSendAndAcceptGifts()
     {
-        ToMenu(facebook: true);
+        Play.ToMenu("Dev", facebook: true);
         Play.Do("tap MenuController.OnAddFriendClick", "wait 2");
         Play.Shows("InviteItem(Clone)/NameHolder/Name \"Ravi\"");
         Play.Shows("InviteItem(Clone)/NameHolder/Name \"Meera\"");
@@ -220,7 +201,7 @@ public class LobbyTests
     public void AcceptAllStopsAtTheGiftLimit()
     {
         string gift = "{\"gift_id\": \"9000N\", \"gift_data\": \"{\\\"id\\\":\\\"9000N_10000\\\",\\\"from\\\":{\\\"id\\\":\\\"10002\\\",\\\"name\\\":\\\"Meera\\\"}}\"}, ";
-        ToMenu(UserGet("\"gift_limit\": 10", "\"gift_limit\": 2", "\"gifts_info\": [", "\"gifts_info\": [" + gift.Replace("N", "2") + gift.Replace("N", "3")), true);
+        Play.ToMenu("Dev", UserGet("\"gift_limit\": 10", "\"gift_limit\": 2", "\"gifts_info\": [", "\"gifts_info\": [" + gift.Replace("N", "2") + gift.Replace("N", "3")), true);
         Play.Do("tap MenuController.OnAddFriendClick", "wait 2", "click MessageTabButton", "wait 1");
         Assert.Equal(3, Play.Screen().Count(l => l.Contains("GiftItem(Clone)/NameHolder/Name")));
         Play.Do("click ReceiveAll", "wait 0.5");
@@ -233,7 +214,7 @@ public class LobbyTests
     [Fact]
     public void GuestIsOfferedFacebookLogInInsteadOfFriends()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Do("tap MenuController.OnAddFriendClick", "wait 2");
         Play.Shows("InviteFbLogIn [button]");
         Hidden("InviteItem(Clone)");
@@ -248,7 +229,7 @@ public class LobbyTests
     [Fact]
     public void PrivateAndEliteRoomsPageAndStart()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Do("click PrivateRoom(Clone)", "wait 0.5");
         Play.Shows("PrivateNext [button]");
         Play.Shows("PrivatePrevious [button off]");
@@ -270,7 +251,7 @@ public class LobbyTests
     [Fact]
     public void BackKeyClosesPopupsThenAsksToExit()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Do("tap MenuController.OnOptionButton", "wait 0.5", "tap MenuController.OnProfileClick", "wait 0.5");
         Play.Do("key escape", "wait 1");
         Hidden("SettingsClose");

@@ -10,16 +10,6 @@ public class LogInTests
         return Play.Data("bootup.json", json.Replace("\"device_check\": { \"existing_user\": 0, \"name\": \"\", \"profile_pic\": 0 }", "\"device_check\": " + deviceCheck));
     }
 
-    public static void GuestToMenu(string name = "Ravi")
-    {
-        Play.Start();
-        Play.UntilShown("GuestLogin [button]");
-        Play.Do("tap LogInController.OnGuestLogInClicked", "type GuestLogInManager.NameInput " + name, "tap GuestLogInManager.OnNameType",
-            "click Avatar2", "click OkButton");
-        Play.Until("scene: Menu");
-        Play.Frames(20);
-    }
-
     [Fact]
     public void BootShowsBothLogInButtons()
     {

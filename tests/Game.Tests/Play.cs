@@ -25,6 +25,25 @@ public static class Play
         Host.Start(data);
     }
 
+    // a new start, logged in (as a guest with that name, or with Facebook) to the lobby and its SmartFox room
+    public static void ToMenu(string name = "Dev", string data = null, bool facebook = false)
+    {
+        Start(data);
+        UntilShown("GuestLogin [button]");
+        if (facebook)
+        {
+            Do("tap LogInController.OnFBLoginClicked");
+        }
+        else
+        {
+            Do("tap LogInController.OnGuestLogInClicked", "type GuestLogInManager.NameInput " + name, "tap GuestLogInManager.OnNameType",
+                "click Avatar2", "click OkButton");
+        }
+        Until("scene: Menu");
+        Until("server: -> joined teenpatti_lobby");
+        Frames(20);
+    }
+
     public static void Do(params string[] commands)
     {
         foreach (string c in commands)
@@ -93,12 +112,7 @@ public static class Play
 
     public static List<string> Screen()
     {
-        var screen = new List<string>();
-        Action<string> output = Host.Out;
-        Host.Out = screen.Add;
-        Host.Screen();
-        Host.Out = output;
-        return screen;
+        return Host.ScreenLines();
     }
 
     public static void Shows(string text)
