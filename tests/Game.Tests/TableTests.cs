@@ -209,7 +209,9 @@ public class TableTests
         Play.Shows("ChatRow(Clone)/goNameHolder/goName \"Tester\"");
         Play.Shows("ChatRow(Clone)/goNameHolder/goName \"Ravi\"");
         Play.Do("click ChatClose", "click Gift1", "click Sticker2", "click SendGift");
-        Play.Until("server: <- rae39 {\"gift_id\":3,\"to_user\":\"2002\"}");
+        string gift = Play.Until("server: <- rae39 ");
+        Assert.Contains("\"gift_id\":3", gift);
+        Assert.Contains("\"to_user\":\"2002\"", gift);
         Play.UntilShown(Seat(2, "wallet", "49400"));
         Play.Do("click Gift3", "click SendGiftAll");
         Play.Until("server: <- rae40 {\"gift_id\":3}");
