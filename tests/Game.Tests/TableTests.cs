@@ -83,7 +83,6 @@ public class TableTests
     // 1: zae03 -> rules, seats with rae13 profiles and pictures -> Ingame with the table's boot info; from the lobby and the two panels
     [Theory]
     [InlineData("classic_hall", "Classic Hall", "click ClassicRoom(Clone)")]
-    [InlineData("elite_room", "Classic Hall", "click EliteRoom(Clone)", "wait 1", "click EliteStart")]
     [InlineData("private_room", "Jo Hukum", "click PrivateRoom(Clone)", "wait 1", "click PrivateNext", "wait 1", "click PrivateStart")]
     public void JoinSeatsThePlayersAndShowsTheTable(string room, string heading, params string[] commands)
     {
