@@ -31,15 +31,15 @@ public class UserMetaData
 				case "id": id = val; break;
 				case "name": name = val; break;
 				case "chips": long.TryParse(val, out chips); break;
-				case "xp": int.TryParse(val, out xp); break;
-				case "level": int.TryParse(val, out level); break;
-				case "tickets": int.TryParse(val, out tickets); break;
-				case "bonus_time_left": int.TryParse(val, out bonus_time_left); break;
-				case "fspin_time_left": int.TryParse(val, out fspin_time_left); break;
-				case "gift_limit": int.TryParse(val, out gift_limit); break;
-				case "gift_accept_count": int.TryParse(val, out gift_accept_count); break;
-				case "base_bonus": int.TryParse(val, out base_bonus); break;
-				case "lgn_bonus": int.TryParse(val, out lgn_bonus); break;
+				case "xp": xp = GameData.ToInt(item.Value); break;
+				case "level": level = GameData.ToInt(item.Value); break;
+				case "tickets": tickets = GameData.ToInt(item.Value); break;
+				case "bonus_time_left": bonus_time_left = GameData.ToInt(item.Value); break;
+				case "fspin_time_left": fspin_time_left = GameData.ToInt(item.Value); break;
+				case "gift_limit": gift_limit = GameData.ToInt(item.Value); break;
+				case "gift_accept_count": gift_accept_count = GameData.ToInt(item.Value); break;
+				case "base_bonus": base_bonus = GameData.ToInt(item.Value); break;
+				case "lgn_bonus": lgn_bonus = GameData.ToInt(item.Value); break;
 			}
 		}
 
