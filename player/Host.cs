@@ -110,7 +110,8 @@ public static class Host
                     break;
                 case "click":
                     Run(0.02f);
-                    Click(line.Trim().Substring(5).Trim());
+                    int n;
+                    Click(w[1], w.Length > 2 && int.TryParse(w[2], out n) ? n : 1);
                     break;
                 case "type":
                     Run(0.02f);
@@ -173,24 +174,27 @@ public static class Host
         Out("error: no method " + w[1] + " with " + (w.Length - 2) + " args");
     }
 
-    static void Click(string name)
+    // the nth button of that name in screen order
+    static void Click(string name, int n)
     {
-        string error = "error: no active button " + name;
         foreach (GameObject g in Active())
         {
             Button b = g.GetComponent<Button>();
-            if (g.name != name || b == null)
+            if (g.name != name || b == null || --n > 0)
             {
                 continue;
             }
             if (b.enabled && b.interactable)
             {
                 b.onClick.Invoke();
-                return;
             }
-            error = "error: button " + name + " is off";
+            else
+            {
+                Out("error: button " + name + " is off");
+            }
+            return;
         }
-        Out(error);
+        Out("error: no active button " + name);
     }
 
     static void TypeInto(string field, string text)

@@ -44,8 +44,14 @@ public static class IngameScenes
         GameObject coin = Scenes.Prefab("Coin");
         coin.AddComponent<MeshRenderer>();
         GameObject profile = Scenes.Prefab("Profile");
-        Scenes.Fill(profile.AddComponent<PopupTransform>());
+        PopupTransform pp = profile.AddComponent<PopupTransform>();
+        Scenes.Fill(pp);
         ProfileDisplayManager pm = profile.AddComponent<ProfileDisplayManager>();
+        Transform pc = pp.ContentPanel.transform;
+        Scenes.Button(pc, "ProfileClose", pp.OnClosePopUp, "Close");
+        pm.SendGift = Scenes.Button(pc, "ProfileSendGift", pm.OnSendGift, "Send Gift").gameObject;
+        pm.Message = Scenes.Button(pc, "ProfileMessage", pm.OnMessage, "Message").gameObject;
+        pm.AddFriend = Scenes.Button(pc, "ProfileAddFriend", pm.OnAddFriend, "Add Friend").gameObject;
         Scenes.Fill(pm);
         pm.invitePanelMenu.gameObject.SetActive(false);
         for (int i = 0; i < 5; i++)
@@ -161,7 +167,7 @@ public static class IngameScenes
         store = menu.storePanel = Panel<StoreController>(ui, "Store", true, () => store.OnCloseClick());
         GameObject item = Scenes.Prefab("StoreItem");
         StoreContentManager sc = item.AddComponent<StoreContentManager>();
-        sc.ContentButton = Scenes.Button(item.transform, "Price", null, "");
+        sc.ContentButton = Scenes.Button(item.transform, "Price", sc.OnBuyButton, "");
         Scenes.Fill(sc);
         store.ItemPF = store.ItemPF_Free = item;
         Scenes.Fill(store);
@@ -307,6 +313,7 @@ public static class IngameScenes
         GameObject g = Scenes.Prefab("TableInfo");
         BootInfo b = g.AddComponent<BootInfo>();
         Scenes.Fill(b);
+        Scenes.Button(g.transform, "OkButton", b.OnOkButton, "OK");
         b.Heading.text = heading;
         b.ContentSet.enabled = false;
         b.ContentSet.scaleChange = true;

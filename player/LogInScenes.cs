@@ -50,6 +50,7 @@ public static class LogInScenes
         c.GuestLogInPanel = g;
         g.controller = c;
         g.NameInput = Scenes.Input(g.transform, "NameInput");
+        g.NameInput.onValueChanged.AddListener(g.OnNameType);
         g.itemContainer = (RectTransform)Scenes.Child(g.transform, "Avatars").transform;
         for (int i = 0; i < AVATARS; i++)
         {

@@ -31,6 +31,7 @@ public static class MenuScene
 
         // the header: the user's name, level, xp bar, chips and tickets, and the lobby's buttons
         Transform top = Scenes.Child(t, "Header").transform;
+        Scenes.Image(top, "Avatar").gameObject.AddComponent<UpdateUserProfilePic>();
         header.NameTextList = new[] { Scenes.Text(top, "Name") };
         header.LevelTextList = new[] { Scenes.Text(top, "Level") };
         header.ChipTextList = new[] { Scenes.Text(top, "Chips") };
@@ -200,7 +201,7 @@ public static class MenuScene
         m.TagPopular = Scenes.Image(tag, "Popular");
         m.ContentImage = Scenes.Image(item.transform, "Icon");
         m.ContentHeader = Scenes.Text(item.transform, "Chips");
-        m.ContentButton = Scenes.Button(item.transform, "Price", null, "");
+        m.ContentButton = Scenes.Button(item.transform, "Price", m.OnBuyButton, "");
         s.ItemPF = s.ItemPF_Free = item;
         return s;
     }
@@ -264,7 +265,9 @@ public static class MenuScene
         Scenes.Button(invite.transform, "SendGift", invite.OnSendButton, "Send");
         Scenes.Button(invite.transform, "SendGiftAll", invite.OnSendAllButton, "Send All");
         GameObject item = Scenes.Prefab("InviteItem");
-        Scenes.Fill(item.AddComponent<InviteFrndItemManager>());
+        InviteFrndItemManager friend = item.AddComponent<InviteFrndItemManager>();
+        item.AddComponent<Button>().onClick.AddListener(friend.OnClick);
+        Scenes.Fill(friend);
         invite.ItemPF = f.PF_InviteBlock = item;
 
         MessageTabManager messages = Scenes.Add<MessageTabManager>(content, "MessagePanel");
@@ -279,7 +282,7 @@ public static class MenuScene
         Scenes.Button(messages.transform, "ReceiveAll", messages.OnReceiveAllClick, "Accept All");
         item = Scenes.Prefab("GiftItem");
         GiftMassegeContent gift = item.AddComponent<GiftMassegeContent>();
-        gift.btnContent = Scenes.Button(item.transform, "Accept", null, "Accept");
+        gift.btnContent = Scenes.Button(item.transform, "Accept", gift.OnButtonClick, "Accept");
         Scenes.Fill(gift);
         messages.ItemPF = f.PF_MessageBlock = item;
         return f;

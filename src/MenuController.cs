@@ -357,6 +357,7 @@ public class MenuController : MonoBehaviour {
                     else
                     {
                         addFrndScript.ClosePopUp();
+                        addFrndButton.SetActive(true);
                     }
                 }
                 else

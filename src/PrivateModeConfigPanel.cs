@@ -133,7 +133,7 @@ public class PrivateModeConfigPanel : MonoBehaviour
 		}
 		else if(ModeHeaderList[curSelectedMode].text == "Blind")
 		{
-			controller.LoadIngame(GameData._GAME_TYPE.CLASSIC,id);
+			controller.LoadIngame(GameData._GAME_TYPE.BLIND,id);
 		}
 	}
 }

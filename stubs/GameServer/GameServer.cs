@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 
@@ -33,6 +34,7 @@ namespace GameServer
             public StreamWriter writer;
             public Dictionary<string, int> used = new Dictionary<string, int>();
             public Task chain = Task.CompletedTask;
+            public CancellationTokenSource table = new CancellationTokenSource();
             public bool closed;
         }
 
@@ -293,6 +295,13 @@ namespace GameServer
             }
             if (cmd == "rae11")
             {
+                // the table's events still pending end with it
+                lock (k)
+                {
+                    k.table.Cancel();
+                    k.table = new CancellationTokenSource();
+                    k.chain = Task.CompletedTask;
+                }
                 Send(k, new JsonObject { ["cmd"] = "joined", ["room"] = LobbyRoom() });
             }
             List<JsonNode> steps = JsonNode.Parse(Read("table.json")).AsArray().Where(s => (string)s["on"] == cmd).ToList();
@@ -306,11 +315,12 @@ namespace GameServer
             List<JsonNode> events = steps[Math.Min(n, steps.Count - 1)]["events"].AsArray().ToList();
             lock (k)
             {
-                k.chain = k.chain.ContinueWith(t => Run(k, events, p)).Unwrap();
+                CancellationToken table = k.table.Token;
+                k.chain = k.chain.ContinueWith(t => Run(k, events, p, table)).Unwrap();
             }
         }
 
-        async Task Run(Conn k, List<JsonNode> events, JsonObject p)
+        async Task Run(Conn k, List<JsonNode> events, JsonObject p, CancellationToken table)
         {
             foreach (JsonNode e in events)
             {
@@ -319,9 +329,9 @@ namespace GameServer
                 ev.Remove("delay");
                 if (delay > 0)
                 {
-                    await Task.Delay(TimeSpan.FromSeconds(delay));
+                    await Task.Delay(TimeSpan.FromSeconds(delay), table).ContinueWith(t => { });
                 }
-                if (k.closed)
+                if (k.closed || table.IsCancellationRequested)
                 {
                     return;
                 }

@@ -120,6 +120,8 @@ namespace UnityEngine
             if (v == null) return null;
             if (map.TryGetValue(v, out object r)) return r;
             if (v is Object) return v;
+            // a listener on a script of the copied tree calls the copy's script, as Unity re-targets a prefab's calls
+            if (v is Delegate d && d.Target != null && map.TryGetValue(d.Target, out object to)) return Delegate.CreateDelegate(d.GetType(), to, d.Method);
             Type t = v.GetType();
             if (v is Array a)
             {

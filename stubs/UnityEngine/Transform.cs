@@ -98,6 +98,9 @@ namespace UnityEngine
         {
             a %= 360f;
             if (a < 0f) a += 360f;
+            // read through a rotation as Unity's is: within 1e-4 degree of a whole degree is that degree
+            float whole = (float)System.Math.Round(a);
+            if (System.Math.Abs(a - whole) < 1e-4f) a = whole;
             return a >= 360f ? 0f : a;
         }
     }

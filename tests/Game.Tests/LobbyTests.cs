@@ -50,6 +50,7 @@ public class LobbyTests
         Play.Shows("Header/Chips \"50000\"");
         Play.Shows("XPBar/curValHolder/curVal \"120\"");
         Play.Shows("MsgText \"Experience Teen Patti");
+        Assert.Equal("Profile_2", Host.Find("UpdateUserProfilePic").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.Equal(-230, HintY(), 0);
         Play.Do("click ProfileButton", "wait 1");
         Assert.Equal(-2000, HintY(), 0);
@@ -60,7 +61,7 @@ public class LobbyTests
     public void ProfileShowsTheUsersData()
     {
         Play.ToMenu();
-        Play.Do("tap MenuController.OnProfileClick", "wait 1");
+        Play.Do("click ProfileButton", "wait 1");
         Play.Shows("Profile/NameHolder/Name \"Dev\"");
         Play.Shows("Profile/LevelHolder/Level \"3\"");
         Play.Shows("Profile/XPHolder/XP \"120\"");
@@ -77,7 +78,7 @@ public class LobbyTests
     public void SettingsSwitchesLinksAndFacebookButton()
     {
         Play.ToMenu();
-        Play.Do("tap MenuController.OnOptionButton", "wait 1");
+        Play.Do("click OptionButton", "wait 1");
         Play.Shows("Music On\"");
         Play.Shows("FbButton/Label \"Login\"");
         Play.Shows("PlayerID \"Player ID : 1001\"");
@@ -92,7 +93,7 @@ public class LobbyTests
         Play.Until("scene: Menu");
         Play.Do("wait 0.5");
         Assert.Equal(-2000, HintY(), 0);
-        Play.Do("tap MenuController.OnOptionButton", "wait 1");
+        Play.Do("click OptionButton", "wait 1");
         Play.Shows("Music Off\"");
         Play.Shows("Sound Off\"");
         Play.Shows("Vibration Off\"");
@@ -108,14 +109,16 @@ public class LobbyTests
     public void StoreListsPacksAndBuys()
     {
         Play.ToMenu();
-        Play.Do("tap MenuController.OnAddCoinClick", "wait 3");
+        Play.Do("click AddCoinButton", "wait 3");
         Assert.Equal(6, Play.Screen().Count(l => l.Contains("StoreItem(Clone)/Chips \"")));
-        Play.Do("tap StoreController.OnBuyButton 1", "wait 0.3");
+        Play.Do("click Price", "wait 0.3");
         Play.Shows("Toast/MessageHolder/Message \"Purchase Failed\"");
+        Play.Shows("Toast/AmountHolder/Amount \"10K\"");
         UnityEngine.Purchasing.UnityPurchasing.PayNextPurchaseForTest();
-        Play.Do("tap StoreController.OnBuyButton 1");
+        Play.Do("click Price 2");
         Play.Until("server: <- Gstore.get");
         Play.UntilShown("\"You Purchased\"");
+        Play.Shows("Toast/AmountHolder/Amount \"25K\"");
         Play.UntilShown("Header/Chips \"60000\"");
         Play.NoException();
     }
@@ -176,18 +179,18 @@ public class LobbyTests
     public void FriendsSendAndAcceptGifts()
     {
         Play.ToMenu("Dev", facebook: true);
-        Play.Do("tap MenuController.OnAddFriendClick", "wait 2");
+        Play.Do("click GiftsButton", "wait 2");
         Play.Shows("InviteItem(Clone)/NameHolder/Name \"Ravi\"");
         Play.Shows("InviteItem(Clone)/NameHolder/Name \"Meera\"");
         Hidden("\"Karan\"");
-        Play.Do("tap InviteTabManager.OnSendButton");
-        Sent("server: <- Gifts.setUserCache", "{\"friends_id\":\"10001\"}");
-        Play.Do("tap InviteTabManager.OnSendAllButton");
+        Play.Do("click InviteItem(Clone)", "click InviteItem(Clone) 2", "click SendGift");
         Sent("server: <- Gifts.setUserCache", "{\"friends_id\":\"10002\"}");
+        Play.Do("click SendGiftAll");
+        Sent("server: <- Gifts.setUserCache", "{\"friends_id\":\"10001\"}");
         Play.Do("click MessageTabButton", "wait 1");
         Play.Shows("GiftItem(Clone)/NameHolder/Name \"Ravi\"");
         Play.Shows("GiftLimit \"Received 0 / 10 today\"");
-        Play.Do("tap GiftMassegeContent.OnButtonClick");
+        Play.Do("click Accept");
         Sent("server: <- Request.acceptReq", "\"req_id\":90001");
         Play.UntilShown("GiftLimit \"Received 1 / 10 today\"");
         Hidden("GiftItem(Clone)");
@@ -201,7 +204,7 @@ public class LobbyTests
     {
         string gift = "{\"gift_id\": \"9000N\", \"gift_data\": \"{\\\"id\\\":\\\"9000N_10000\\\",\\\"from\\\":{\\\"id\\\":\\\"10002\\\",\\\"name\\\":\\\"Meera\\\"}}\"}, ";
         Play.ToMenu("Dev", UserGet("\"gift_limit\": 10", "\"gift_limit\": 2", "\"gifts_info\": [", "\"gifts_info\": [" + gift.Replace("N", "2") + gift.Replace("N", "3")), true);
-        Play.Do("tap MenuController.OnAddFriendClick", "wait 2", "click MessageTabButton", "wait 1");
+        Play.Do("click GiftsButton", "wait 2", "click MessageTabButton", "wait 1");
         Assert.Equal(3, Play.Screen().Count(l => l.Contains("GiftItem(Clone)/NameHolder/Name")));
         Play.Do("click ReceiveAll", "wait 0.5");
         Sent("server: <- Request.acceptAll", "\"req_ids\":\"90002,90003\"");
@@ -214,7 +217,7 @@ public class LobbyTests
     public void GuestIsOfferedFacebookLogInInsteadOfFriends()
     {
         Play.ToMenu();
-        Play.Do("tap MenuController.OnAddFriendClick", "wait 2");
+        Play.Do("click GiftsButton", "wait 2");
         Play.Shows("InviteFbLogIn [button]");
         Hidden("InviteItem(Clone)");
         Play.Do("click InviteFbLogIn");
@@ -246,12 +249,15 @@ public class LobbyTests
         Play.NoException();
     }
 
-    // the topmost popup closes first, then the exit dialog opens and closes; quitting ends the player
+    // the friends popup closes and gives the Gifts button back; the topmost popup closes first, then the exit dialog
+    // opens and closes; quitting ends the player
     [Fact]
     public void BackKeyClosesPopupsThenAsksToExit()
     {
         Play.ToMenu();
-        Play.Do("tap MenuController.OnOptionButton", "wait 0.5", "tap MenuController.OnProfileClick", "wait 0.5");
+        Play.Do("click GiftsButton", "wait 2", "key escape", "wait 2");
+        Play.Shows("GiftsButton [button]");
+        Play.Do("click OptionButton", "wait 0.5", "click ProfileButton", "wait 0.5");
         Play.Do("key escape", "wait 1");
         Hidden("SettingsClose");
         Play.Shows("ProfileClose");
@@ -262,7 +268,7 @@ public class LobbyTests
         Play.Do("key escape", "wait 1");
         Hidden("Do you want to exit?");
         Assert.False(Host.Quitting);
-        Play.Do("tap MenuController.OnAppQuit");
+        Play.Do("key escape", "wait 1", "click ExitYes");
         Assert.True(Host.Quitting);
         Play.NoException();
     }

@@ -27,9 +27,9 @@ public class LogInTests
     {
         Play.Start();
         Play.UntilShown("GuestLogin [button]");
-        Play.Do("tap LogInController.OnGuestLogInClicked", "type GuestLogInManager.NameInput R", "tap GuestLogInManager.OnNameType");
+        Play.Do("click GuestLogin", "type GuestLogInManager.NameInput Ravi", "type GuestLogInManager.NameInput R");
         Play.Shows("OkButton [button off]");
-        Play.Do("type GuestLogInManager.NameInput Ravi", "tap GuestLogInManager.OnNameType", "click Avatar2", "click OkButton");
+        Play.Do("type GuestLogInManager.NameInput Ravi", "click Avatar2", "click OkButton");
         Assert.Contains("type=guest", Play.Until("server: <- login.php"));
         Play.Until("server: <- User.get");
         Play.Until("server: <- StoreData.get");
@@ -46,7 +46,7 @@ public class LogInTests
     {
         Play.Start(Bootup("{ \"existing_user\": 1, \"name\": \"Meera\", \"profile_pic\": 3 }"));
         Play.UntilShown("GuestLogin [button]");
-        Play.Do("tap LogInController.OnGuestLogInClicked");
+        Play.Do("click GuestLogin");
         Play.Until("scene: Menu");
         Play.Frames(20);
         Play.Shows("\"Meera\"");
@@ -58,7 +58,7 @@ public class LogInTests
     {
         Play.Start();
         Play.UntilShown("FbLogin [button]");
-        Play.Do("tap LogInController.OnFBLoginClicked");
+        Play.Do("click FbLogin");
         Assert.Contains("type=fb", Play.Until("server: <- login.php"));
         Play.Until("scene: Menu");
         Play.NoException();

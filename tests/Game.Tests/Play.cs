@@ -32,12 +32,11 @@ public static class Play
         UntilShown("GuestLogin [button]");
         if (facebook)
         {
-            Do("tap LogInController.OnFBLoginClicked");
+            Do("click FbLogin");
         }
         else
         {
-            Do("tap LogInController.OnGuestLogInClicked", "type GuestLogInManager.NameInput " + name, "tap GuestLogInManager.OnNameType",
-                "click Avatar2", "click OkButton");
+            Do("click GuestLogin", "type GuestLogInManager.NameInput " + name, "click Avatar2", "click OkButton");
         }
         Until("scene: Menu");
         Until("server: -> joined teenpatti_lobby");

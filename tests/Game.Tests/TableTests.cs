@@ -83,7 +83,8 @@ public class TableTests
     // 1: zae03 -> rules, seats with rae13 profiles and pictures -> Ingame with the table's boot info; from the lobby and the two panels
     [Theory]
     [InlineData("classic_hall", "Classic Hall", "click ClassicRoom(Clone)")]
-    [InlineData("private_room", "Jo Hukum", "click PrivateRoom(Clone)", "wait 1", "click PrivateNext", "wait 1", "click PrivateStart")]
+    [InlineData("private_room", "Blind Room", "click PrivateRoom(Clone)", "wait 1", "click PrivateNext", "wait 1", "click PrivateNext", "wait 1",
+        "click PrivateNext", "wait 1", "click PrivateStart")]
     public void JoinSeatsThePlayersAndShowsTheTable(string room, string heading, params string[] commands)
     {
         Play.ToMenu("Tester");
@@ -146,11 +147,11 @@ public class TableTests
         Play.NoException();
     }
 
-    // 4: the user accepts Vikram's side show, then asks the show with two left (rae15) and wins (rae25): hands, pot, level up
+    // 4: the user accepts Vikram's side show, then asks the show with two left (rae15); Ravi, who has seen his cards, wins (rae25)
     [Fact]
     public void ShowWithTwoLeftPaysTheWinner()
     {
-        ToTurn();
+        ToTurn(Table("\"id\": \"1001\", \"chips\": 50550, \"level\": 4, \"xp\": 310", "\"id\": \"2002\", \"chips\": 42850, \"level\": 5, \"xp\": 310"));
         Play.Do("click Chaal");
         Play.Until("\"aevt\":\"rae14\"");
         Play.Do("click Accept");
@@ -162,10 +163,9 @@ public class TableTests
         Play.Until("server: <- rae15");
         Play.UntilShown("ShowText/Caption \"Show\"");
         Play.Until("RAE25");
-        Play.Frames(20);
-        Play.Shows("Seat2/WinAnimation/Caption \"Winner\"");
-        Play.Shows(Seat(2, "wallet", "50550"));
-        Play.Shows("LevelUp/LevelNoHolder/LevelNo \"4\"");
+        Play.UntilShown("Seat1/WinAnimation/Caption \"Winner\"");
+        Play.UntilShown(Seat(1, "wallet", "800"));
+        Assert.Equal(3, Revealed(1));
         Play.NoException();
     }
 
@@ -224,20 +224,24 @@ public class TableTests
         Play.Shows(Seat(2, "wallet", "48800"));
         Play.Do("click Player1", "wait 1");
         Play.Shows("Profile(Clone)/NameHolder/Name \"Ravi\"");
+        Play.Do("click ProfileMessage", "wait 1");
+        Play.Shows("Chat/Line1 [button]");
+        Assert.DoesNotContain(Play.Screen(), l => l.Contains("Profile(Clone)"));
         Play.NoException();
     }
 
     // 7: rules, table info, store, invite (a guest is offered the login), stand up and sit again (rae35, rae27),
-    // switch table (rae11, Reload, zae03), exit to the lobby
+    // switch table (rae11, Reload, zae03: the old table's pending round ends with it), exit to the lobby
     [Fact]
     public void IngameMenu()
     {
-        ToTurn(Table(LongTurns));
+        ToTurn(Table(LongTurns[0], LongTurns[1], "{\"aevt\": \"rae27\", \"data\": {\"seat_id\": \"$new_seat\"}}",
+            "{\"aevt\": \"rae27\", \"data\": {\"seat_id\": \"$new_seat\"}}, {\"delay\": 600, \"aevt\": \"rae06\", \"data\": {}}"));
         Play.Do("click MenuButton", "wait 1", "click Rules", "wait 1");
         Play.Shows("RulePanel/RulesClose [button]");
         Play.Do("click RulesClose", "click TableInfoButton", "wait 0.5");
         Play.Shows("TableInfo(Clone)/HeadingHolder/Heading \"Classic Hall\"");
-        Play.Do("tap BootInfo.OnOkButton", "wait 1", "click MenuButton", "wait 1", "click StoreButton");
+        Play.Do("click OkButton", "wait 1", "click MenuButton", "wait 1", "click StoreButton");
         Play.UntilShown("ContentHeader \"1M\"");
         Play.Do("click StoreClose", "wait 2", "click InviteButton", "wait 1");
         Play.Shows("FbLogIn/FbLogInButton/Label \"Login with Facebook\"");
@@ -387,7 +391,7 @@ public class TableTests
     }
 
     // the pot goes to the seat of the winner the server names: after a show the hands left are revealed;
-    // when all others packed, none is
+    // when all others packed, none is; a user who wins to a new level is told so
     [Fact]
     public void PotGoesToTheWinner()
     {
@@ -415,6 +419,15 @@ public class TableTests
         Play.UntilShown("Seat3/WinAnimation/Caption \"Winner\"");
         Play.UntilShown(Seat(3, "wallet", "300"));
         Assert.Equal(0, Revealed(3));
+
+        Event("rae06", "{}");
+        Event("rae29", "{'cur_turn':4,'dealer_seat':4,'time_left':20,'curr_chaal':100,'pot_value':300,'round_info':{'2':1,'3':1,'4':1}}");
+        Play.Frames(300);
+        Event("rae08", "{'user_id':'2002'}");
+        Event("rae08", "{'user_id':'2003'}");
+        Event("rae25", "{'user_info':{'id':'1001','chips':50200,'level':4,'xp':310},'win_xp':5,'chips_won':300,'active_cards':{}}");
+        Play.UntilShown("Seat2/WinAnimation/Caption \"Winner\"");
+        Play.Shows("LevelUp/LevelNoHolder/LevelNo \"4\"");
         Play.NoException();
     }
 }

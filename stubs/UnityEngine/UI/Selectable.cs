@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.UI Selectable, Button and InputField (the host taps buttons through onClick.Invoke).
+// Stand-in for the Unity engine: UnityEngine.UI Selectable, Button and InputField with onValueChanged (the host taps buttons through onClick.Invoke).
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -21,6 +21,25 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public string text { get; set; } = "";
+        string txt = "";
+        OnChangeEvent change = new OnChangeEvent();
+
+        // onValueChanged runs when the text changes
+        public string text
+        {
+            get { return txt; }
+            set
+            {
+                if (txt == value) return;
+                txt = value;
+                change.Invoke();
+            }
+        }
+
+        public OnChangeEvent onValueChanged { get { return change; } }
+
+        public class OnChangeEvent : UnityEvent
+        {
+        }
     }
 }
