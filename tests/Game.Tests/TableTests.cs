@@ -235,8 +235,8 @@ public class TableTests
     [Fact]
     public void IngameMenu()
     {
-        ToTurn(Table(LongTurns[0], LongTurns[1], "{\"aevt\": \"rae27\", \"data\": {\"seat_id\": \"$new_seat\"}}",
-            "{\"aevt\": \"rae27\", \"data\": {\"seat_id\": \"$new_seat\"}}, {\"delay\": 600, \"aevt\": \"rae06\", \"data\": {}}"));
+        string sat = "{\"aevt\": \"rae27\", \"data\": {\"seat_id\": \"$new_seat\"}}";
+        ToTurn(Table(LongTurns[0], LongTurns[1], sat, sat + ", {\"delay\": 600, \"aevt\": \"rae06\", \"data\": {}}"));
         Play.Do("click MenuButton", "wait 1", "click Rules", "wait 1");
         Play.Shows("RulePanel/RulesClose [button]");
         Play.Do("click RulesClose", "click TableInfoButton", "wait 0.5");
