@@ -52,7 +52,7 @@ public class AMFHelper : MonoBehaviour
 	private IEnumerator callAMF(string remoteMethod, string jsonParams, response callback)
 	{
 		byte[] body = Encoding.UTF8.GetBytes("{\"method\":\"" + remoteMethod + "\",\"params\":" + jsonParams + "}");
-		WWW www = new WWW(gatewayUrl, body);
+		using WWW www = new WWW(gatewayUrl, body);
 
 		yield return www;
 

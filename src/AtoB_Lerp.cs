@@ -19,6 +19,7 @@ public class AtoB_Lerp : MonoBehaviour {
 	private Vector3 Axis_Z;
 	private float rotateAmount;
 	private System.Action<GameObject> CompleteCallBack;
+	private bool isReached;
 
 	void Awake(){
 		Axis_Z = new Vector3 (0, 0, 1);
@@ -32,6 +33,10 @@ public class AtoB_Lerp : MonoBehaviour {
 		if (curImage != null) {
 			curImage.color = Color.white;
 		}
+	}
+
+	void OnEnable(){
+		isReached = false;
 	}
 
 	public void AddCompleteListener(System.Action<GameObject> func){
@@ -80,9 +85,10 @@ public class AtoB_Lerp : MonoBehaviour {
 
 		if (Vector3.Distance (transform.localPosition, endPos) < ReachOffset) {
 
-			if (CompleteCallBack != null) {
+			if (CompleteCallBack != null && !isReached) {
 				CompleteCallBack (gameObject);
 			}
+			isReached = true;
 
 			if (destroyOnReach) {
 				if (fadeOut) {

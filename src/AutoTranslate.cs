@@ -39,7 +39,7 @@ public class AutoTranslate : MonoBehaviour {
 
 			transform.localPosition = temp;
 
-			if (Vector3.Distance (transform.localPosition, EndPos) <= 1.0f) {
+			if (Vector3.Distance (transform.localPosition, EndPos) <= 1.0f || Vector3.Distance (transform.localPosition, StartPos) >= Vector3.Distance (EndPos, StartPos)) {
 				if (isLoop) {
 					transform.localPosition = StartPos;
 					timerDelay = timeDelay;

@@ -374,7 +374,7 @@ public class CardHandManager : MonoBehaviour
         if (playerHands[playerID].transform.childCount >= 3)
             playerHands[playerID].FoldHand(DealerCardPos_W, RoomData.GetInstance().GetSitData(playerID).isCardSeen, isStandUp);
         else
-            playerHandsCanvas[playerID].FoldHand(DealerCardPos_C, RoomData.GetInstance().GetSitData(playerID).isCardSeen);
+            playerHandsCanvas[playerID].FoldHand(DealerCardPos_C, RoomData.GetInstance().GetSitData(playerID).isCardSeen, isStandUp);
     }
 
     public void DisableTargetHand(int index)

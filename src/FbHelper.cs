@@ -11,6 +11,7 @@ public class FbHelper : MonoBehaviour
     bool isLogInRequested;
     bool isReadyToLogIn;
     bool loggedIn;
+    int friendPicCount;
     static AccessToken authToken = null;
     private static FbHelper _instance;
     string APP_LINK = "https://fb.me/YOUR_APP_LINK_ID";
@@ -65,16 +66,16 @@ public class FbHelper : MonoBehaviour
         if (isReadyToLogIn)
             return;
 
-        if (!FB.IsInitialized && !isReadyToLogIn)
-            FB.Init(this.OnInitComplete, this.OnHideUnity);
-        else
-            OnInitComplete();
-
         if (EventReceiver == null)
         {
             EventReceiver = FindObjectOfType<LogInController>();
         }
         EventReceiver.LogInWait.text = "Initializing FB ...";
+
+        if (!FB.IsInitialized && !isReadyToLogIn)
+            FB.Init(this.OnInitComplete, this.OnHideUnity);
+        else
+            OnInitComplete();
     }
 
     public void OnInitComplete()
@@ -276,6 +277,14 @@ public class FbHelper : MonoBehaviour
 
             FB.API(param, HttpMethod.GET, this.FetchFriendListCallBack);
         }
+        else
+        {
+            if (EventReceiver == null)
+            {
+                EventReceiver = FindObjectOfType<LogInController>();
+            }
+            EventReceiver.OnRegisterSuccess(null, string.Empty);
+        }
     }
 
     void FetchFriendListCallBack(IGraphResult result)
@@ -299,6 +308,7 @@ public class FbHelper : MonoBehaviour
 
             if (UserAccount.GetInstance().friendList.Count > 0)
             {
+                friendPicCount = 0;
                 for (int i = 0; i < UserAccount.GetInstance().friendList.Count; i++)
                 {
                     GetFriendPicture(i);
@@ -330,10 +340,13 @@ public class FbHelper : MonoBehaviour
 
             UserAccount._FRIEND_DATA data = UserAccount.GetInstance().friendList[index];
             Texture2D profilePic = result.Texture;
-            data.displayPic = Sprite.Create(profilePic, new Rect(0, 0, profilePic.width, profilePic.height), new Vector2(0.5f, 0.5f), 1.0f);
-            data.displayPic.name = "fb_pic";
+            if (profilePic != null)
+            {
+                data.displayPic = Sprite.Create(profilePic, new Rect(0, 0, profilePic.width, profilePic.height), new Vector2(0.5f, 0.5f), 1.0f);
+                data.displayPic.name = "fb_pic";
+            }
             UserAccount.GetInstance().friendList[index] = data;
-            if (UserAccount.GetInstance().friendList[UserAccount.GetInstance().friendList.Count - 1].fb_id.Equals(data.fb_id))
+            if (++friendPicCount == UserAccount.GetInstance().friendList.Count)
             {
                 if (EventReceiver == null)
                 {
@@ -347,7 +360,7 @@ public class FbHelper : MonoBehaviour
 
     public void FetchProfilePic(string user_id, int sitId, RoomData.ProfilePicCallBack callback)
     {
-        FB.API(user_id + "?width=256&height=256", HttpMethod.GET, (IGraphResult result) =>
+        FB.API(user_id + "/picture?width=256&height=256", HttpMethod.GET, (IGraphResult result) =>
         {
 
             if (result.Texture != null)

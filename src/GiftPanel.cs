@@ -80,7 +80,14 @@ public class GiftPanel : MonoBehaviour
     public void OnSendAll()
     {
         bool[] mainSitStatus = RoomData.GetInstance().GetSitStatusList();
-        int sitCount = 1;
+        int sitCount = 0;
+        for (int i = 0; i < 5; i++)
+        {
+            if (mainSitStatus[i] && i != 2)
+            {
+                sitCount++;
+            }
+        }
         int myChips = RoomData.GetInstance().GetSitData(2).chip_count - StickerData.GetInstance().GetAllData()[curSelectedGiftIndex].buy_chips * sitCount;
         if (myChips < 0)
         {

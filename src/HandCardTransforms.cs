@@ -507,7 +507,7 @@ public class HandCardTransforms : MonoBehaviour
 
         cards [1].transform.localEulerAngles = tmpRots [1];
 
-        while (cards [0].transform.localEulerAngles.z < tmpRots [0].z)
+        while (cards [0].transform.localEulerAngles.z < tmpRots [0].z - 0.1f)
         {
             Vector3 tmpFilter = filter_euler_data (cards [0].transform.localEulerAngles);
             cards [0].transform.localEulerAngles = Vector3.Lerp (tmpFilter, tmpRots [0], 0.2f);
@@ -768,7 +768,7 @@ public class HandCardTransforms : MonoBehaviour
         }
         if(cards.Count < 3)
         {
-            yield return null;
+            yield break;
         }
 
         // fit location
@@ -795,7 +795,7 @@ public class HandCardTransforms : MonoBehaviour
 
         if (cards.Count < 3)
         {
-            yield return null;
+            yield break;
         }
 
         // rotation fitting

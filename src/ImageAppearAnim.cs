@@ -74,7 +74,7 @@ public class ImageAppearAnim : MonoBehaviour {
 		gameObject.SetActive (true);
 		RequestFeedback.gameObject.SetActive (true);
 		Color tempColor = RequestFeedback.color;
-		tempColor.a = 1.0f;
+		tempColor.a = 0;
 		RequestFeedback.color = tempColor;
 		isResponseAnimating = true;
 	}

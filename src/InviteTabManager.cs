@@ -52,6 +52,7 @@ public class InviteTabManager : MonoBehaviour {
 					friendSet.Add(item);
 				}
 			}
+			ArrangeItems();
 		}else {
 			if(!FbHelper.GetInstance().isLoggedIn) {
 				FBLogIn.SetActive(true);
@@ -137,6 +138,7 @@ public class InviteTabManager : MonoBehaviour {
 			friendSet.Remove(temp);
 			Destroy (temp.gameObject);
 		}
+		ArrangeItems();
 		AnalyticHelper.FireEvent("send_gift_individual_lobby");
 	}
 

@@ -77,11 +77,20 @@ public class LeftHangerManager : MonoBehaviour
 				hrDiff--;
 				minDiff +=60;
 			}
+			if(hrDiff < 0)
+			{
+				hrDiff += 24;
+			}
 			GameData.GetInstance().userMetaData.bonus_startTime = curTime;
 
 			sec -= secDiff;
 			min -= minDiff;
 			hour -= hrDiff;
+			if(min < 0 && hour > 0)
+			{
+				min += 60;
+				hour--;
+			}
 
 			int totalSeconds = hrDiff*3600+minDiff*60+secDiff;
 			GameData.GetInstance().userMetaData.bonus_time_left -= totalSeconds;

@@ -228,7 +228,7 @@ public class MenuController : MonoBehaviour {
     public void LoadIngame(GameData._GAME_TYPE type,int itemID)
     {
 
-        string device_type;
+        string device_type = "android";
         #if UNITY_EDITOR
         device_type = "android";
         #elif UNITY_ANDROID

@@ -92,6 +92,7 @@ public class MessageTabManager : MonoBehaviour
 
 	internal void OnGiftMsgClick(string id , int index)
 	{
+		index = giftMsgList.FindIndex(gift => gift.msgId == id);
 		GameObject selectGift = giftMsgList[index].gameObject;
 		giftMsgList.Remove (giftMsgList[index]);
 		Destroy(selectGift);

@@ -92,7 +92,14 @@ public class PhpHelper : MonoBehaviour
 
         string imei = SystemInfo.deviceUniqueIdentifier;
         System.Net.NetworkInformation.NetworkInterface[] nis = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces();
-        string MACADDRESS = nis[0].GetPhysicalAddress().ToString();
+        string MACADDRESS = string.Empty;
+        foreach (System.Net.NetworkInformation.NetworkInterface ni in nis)
+        {
+            if (MACADDRESS.Length == 0 && ni.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Loopback)
+            {
+                MACADDRESS = ni.GetPhysicalAddress().ToString();
+            }
+        }
 
         string device = "test";
         device = "android";
@@ -108,7 +115,7 @@ public class PhpHelper : MonoBehaviour
                                                 "&type=" + loginthrough + "&net_usr_id=" + net_usr_id + "&fbook_access_token=" + fbook_access_token +
                                                 "&device_id=" + deviceName + "&android_id=" + android_id + "&mac=" + MACADDRESS + "&imei=" + imei;
         if (!isFacebookUser)
-            url += "&guest_image=" + guest_avtarId + "&guest_name=" + guest_name;
+            url += "&guest_image=" + guest_avtarId + "&guest_name=" + System.Uri.EscapeDataString(guest_name);
 		url = url.Replace (" ", string.Empty);
 		StartCoroutine (callPhp(url, OnCompletion));
 	}
@@ -122,8 +129,7 @@ public class PhpHelper : MonoBehaviour
 	/// <param name="OnCompletion">On Completion.</param>
 	private IEnumerator callPhp(string url, response OnCompletion)
 	{
-		WWW www;
-		www = new WWW(url);
+		using WWW www = new WWW(url);
 
 		yield return www;
 
@@ -148,9 +154,11 @@ public class PhpHelper : MonoBehaviour
 
     IEnumerator FetchWWWHttpPic(string url, int sitId)
     {
-        WWW www = new WWW(url);
+        SitData sit = RoomData.GetInstance().GetSitData(sitId);
+        using WWW www = new WWW(url);
 
         yield return www;
+        sitId = sit.ClientSitId;
 
         if (!string.IsNullOrEmpty(www.error))
         {

@@ -59,6 +59,12 @@ public class PrivateModeConfigPanel : MonoBehaviour
 			}
 			yield return new WaitForSeconds(Time.fixedDeltaTime);
 		}
+		countIndex = 0;
+		foreach(Text headerValue in ModeHeaderList)
+		{
+			headerValue.transform.localPosition = endPosList[countIndex];
+			countIndex++;
+		}
 		// end code
 
 		if(curSelectedMode == ModeHeaderList.Length -1)

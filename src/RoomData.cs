@@ -283,7 +283,7 @@ public class RoomData
             }
             else
             {
-                FbHelper.GetInstance().FetchProfilePic(picUrl, sitId, OnProfilePic);
+                FbHelper.GetInstance().FetchProfilePic(picUrl, sitId, (pic, oldSitId) => OnProfilePic(pic, sit.ClientSitId));
             }
         }
         if (UI() != null)

@@ -59,8 +59,9 @@ public class SFServerHelper : MonoBehaviour
                 sfxObject.ProcessEventQueue();
             }
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
+            Debug.LogException(e);
         }
        
     }
@@ -92,6 +93,7 @@ public class SFServerHelper : MonoBehaviour
             yield break;
         }
 
+        RemoveDelegates();
         AddDelegates();
         string data = configObj.text;
         XmlDocument xmldoc = new XmlDocument();
@@ -408,7 +410,10 @@ public class SFServerHelper : MonoBehaviour
                         {
                             IngameController.GetInstance().chatPanelManager.OnTextSelect(chatMsg, true, chatUserId);
                         }
-                        IngameController.GetInstance().SitListWorld[RoomData.GetInstance().GetSitIndex(chatUserId)].speechBubble.ShowSpeech(chatMsg);
+                        if (RoomData.GetInstance().GetSitIndex(chatUserId) != -1)
+                        {
+                            IngameController.GetInstance().SitListWorld[RoomData.GetInstance().GetSitIndex(chatUserId)].speechBubble.ShowSpeech(chatMsg);
+                        }
                     }
                     break;
 
@@ -476,7 +481,7 @@ public class SFServerHelper : MonoBehaviour
                         {
                             float.TryParse(game_info["time_left"].ToString(), out timerVal);
                         }
-                        if (currTurn > 0)
+                        if (currTurn >= 0)
                         {
                             RoomData.GetInstance().SetCurTurn(currTurn);
                             RoomData.GetInstance().SetTimerForTurnSit(timerVal);
@@ -488,7 +493,7 @@ public class SFServerHelper : MonoBehaviour
                         int dealerSeat;
                         int.TryParse(game_info["dealer_seat"].ToString(), out dealerSeat);
                         dealerSeat -= 1;
-                        if (dealerSeat > 0)
+                        if (dealerSeat >= 0)
                         {
                             RoomData.GetInstance().SetDealer(dealerSeat);
                         }
@@ -887,6 +892,7 @@ public class SFServerHelper : MonoBehaviour
     {
         isReconnect = true;
         RemoveDelegates();
+        sfxObject.Disconnect();
         InitializeSFS();
     }
 
@@ -974,6 +980,7 @@ public class SFServerHelper : MonoBehaviour
             }
             catch (System.Exception)
             {
+                return false;
             }
 
             return true;

@@ -125,6 +125,6 @@ public class SettingsPanelManager : MonoBehaviour {
     public void OnSupport()
     {
         string subject = "App query from " + GameData.GetInstance().userMetaData.name + "(UID:" + GameData.GetInstance().userMetaData.id + ")";
-        Application.OpenURL("mailto:support@cardgame.example?subject=" + subject);
+        Application.OpenURL("mailto:support@cardgame.example?subject=" + System.Uri.EscapeDataString(subject));
     }
 }

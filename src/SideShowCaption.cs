@@ -17,8 +17,8 @@ public class SideShowCaption : MonoBehaviour {
 
 	private void Awake()
 	{
-		Left_Accr = 2 * (LeftStart + OverlapRange) * Time.fixedDeltaTime / (TimeElapse * TimeElapse);
-		Right_Accr = 2 * (RightStart + OverlapRange) * Time.fixedDeltaTime / (TimeElapse * TimeElapse);
+		Left_Accr = (LeftStart + OverlapRange) * Time.fixedDeltaTime / TimeElapse;
+		Right_Accr = (RightStart + OverlapRange) * Time.fixedDeltaTime / TimeElapse;
 
 		isShowing = false;
 		ShowCaption();

@@ -359,6 +359,7 @@ public class SideShowManager : MonoBehaviour
 
     public void DisableUserControls()
     {
+        playerTimer[2].StopTimer();
         footerControl.transform.localPosition = FooterHidePos;
         StartCoroutine(MoveOutObjects());
     }

@@ -240,7 +240,7 @@ public class SitManager : MonoBehaviour
         {
             if (IngameController.GetInstance() == null)
             {
-                yield return null;
+                yield break;
             }
             GameObject tmpCoin = Instantiate(CoinPF) as GameObject;
             tmpCoin.transform.SetParent(IngameController.GetInstance().gameObject.transform, false);
@@ -291,7 +291,9 @@ public class SitManager : MonoBehaviour
     {
 		if (SFServerHelper.GetInstance ().isInFront) {
 			StartCoroutine (CoinsToTarget (false, state));
-		}        
+		} else {
+			isCoinFlyingToPot = false;
+		}
     }
 
     public void OnCoinReachTarget(GameObject lerpComp)
@@ -335,7 +337,7 @@ public class SitManager : MonoBehaviour
         tex.Apply();
 
         var center = new Vector2(width / 2f, height / 2f);
-        var radius = width > height ? width / 2f : height / 2f;
+        var radius = width < height ? width / 2f : height / 2f;
 
         Color c = new Color(1f, 1f, 1f, 0f);
         for (int y = 0; y < height; ++y)

@@ -29,6 +29,7 @@ public class TimeManager : MonoBehaviour
     
     public void StartTimer(float time, TimerEndCallBack callBack , float overRiddenTime = -1f, bool playSoundHalfway = false)
     {
+        StopAllCoroutines();
         currentCallBack = callBack;
         timeSeconds = time;
         fullTimerTime = RoomData.GetInstance().fullTurnTime;

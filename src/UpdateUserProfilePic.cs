@@ -35,7 +35,7 @@ public class UpdateUserProfilePic : MonoBehaviour {
 		tex.LoadImage (sprite.texture.EncodeToPNG (), false);
 		tex.Apply ();
 		Vector2 centerOfCircle = new Vector2 (width / 2f, height / 2f);
-		float maxDistanceSqr = ((width > height) ? width : height) / 2f;
+		float maxDistanceSqr = ((width < height) ? width : height) / 2f;
 		Color knockOutColor = new Color(1f,1f,1f,0f);
 		for(int y = 0; y < height; y++)
 		{

@@ -102,7 +102,7 @@ public class WheelManager : MonoBehaviour {
 			reterdationOuter 	= SpeedOuter * SpeedOuter / (TargetAngleOuter * 2);
 		}
 
-		if (GameData.GetInstance ().userMetaData.fspin_time_left >= GameData.GetInstance ().wheelData.tickets_per_spin) {
+		if (GameData.GetInstance ().userMetaData.fspin_time_left > 0) {
 			GameData.GetInstance ().userMetaData.tickets -= GameData.GetInstance ().wheelData.tickets_per_spin;
 			TicketLeft.text = "" + GameData.GetInstance().userMetaData.tickets;
 		}
@@ -195,6 +195,12 @@ public class WheelManager : MonoBehaviour {
 					
 				}
 			}
+			reterdationInner = 0;
+			reterdationOuter = 0;
+			if (GameData.GetInstance ().userMetaData.fspin_time_left > 0) {
+				GameData.GetInstance ().userMetaData.tickets += GameData.GetInstance ().wheelData.tickets_per_spin;
+			}
+			updateWheelData ();
 		} else {
 			if (response != null && response.ToString ().Contains ("Object[]")) {
 				AMFHelper.GetInstance ().ParseSystemObjectArray (response, OnSpinSuccess, false);
@@ -365,6 +371,10 @@ public class WheelManager : MonoBehaviour {
 			if (minDiff < 0) {
 				hrDiff--;
 				minDiff += 60;
+			}
+
+			if (hrDiff < 0) {
+				hrDiff += 24;
 			}
 
 			GameData.GetInstance ().userMetaData.free_spin_startTime = curTime;

@@ -63,6 +63,11 @@ public class WinAnimation : MonoBehaviour
         {
             StartCoroutine(ShowEffect());
         }
+        else
+        {
+            shouldParicleEmit = false;
+            this.gameObject.SetActive(false);
+        }
     }
 
     private void FixedUpdate()

@@ -74,7 +74,7 @@ public static class FB
             result = new Result(new Dictionary<string, object> { ["first_name"] = Get("first_name"), ["last_name"] = Get("last_name"), ["id"] = Get("user_id") });
         else if (path.StartsWith("me/friends"))
             result = new Result(new Dictionary<string, object> { ["data"] = Friends().Cast<object>().ToList() });
-        else if (path.Contains("/picture") || path.Contains("?width="))
+        else if (path.Contains("/picture"))
             result = new Result(null) { Texture = new Texture2D(256, 256) };
         else
             result = new Result(null) { Error = "Unsupported Graph path: " + query };

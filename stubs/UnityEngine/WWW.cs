@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly Lazy<HttpClient> client = new Lazy<HttpClient>(() => new HttpClient(new HttpClientHandler()));
 
@@ -58,6 +58,11 @@ namespace UnityEngine
                 tex.LoadImage(data);
                 return tex;
             }
+        }
+
+        // the response is held in memory only: nothing to release
+        public void Dispose()
+        {
         }
     }
 }

@@ -86,7 +86,7 @@ public class LobbyTests
         Play.Shows("Music Off\"");
         Sent("open: ", "market://");
         Sent("open: ", "privacypolicy");
-        Sent("open: ", "subject=App query from Dev(UID:1001)");
+        Sent("open: ", "subject=App%20query%20from%20Dev%28UID%3A1001%29");
         Play.Do("click FbButton");
         Play.Until("scene: LogIn");
         Sent("server: <- login.php", "type=fb");

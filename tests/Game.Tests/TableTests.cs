@@ -196,7 +196,7 @@ public class TableTests
         Play.NoException();
     }
 
-    // 6: a chat line (rae16) in the bubble and the list, a gift to Ravi (rae39) and to all (rae40), a tip (rae42), Ravi's profile
+    // 6: a chat line (rae16) in the bubble and the list, a gift to Ravi (rae39) and to all (rae40: one gift each, two paid), a tip (rae42), Ravi's profile
     [Fact]
     public void ChatGiftsTipAndProfile()
     {
@@ -214,14 +214,14 @@ public class TableTests
         Play.UntilShown(Seat(2, "wallet", "49400"));
         Play.Do("click Gift3", "click SendGiftAll");
         Play.Until("server: <- rae40 {\"gift_id\":3}");
-        Play.UntilShown(Seat(2, "wallet", "48900"));
+        Play.UntilShown(Seat(2, "wallet", "48400"));
         Play.Frames(150);
         Assert.Equal("Gift_Drink", GiftIcon(1));
         Assert.Equal("Gift_Drink", GiftIcon(3));
         Play.Do("click TipDealer");
         Play.Until("\"aevt\":\"rae42\"");
         Play.UntilShown("dealerSpeechBubble/SpeechTextHolder/SpeechText \"Thanks Tester\"");
-        Play.Shows(Seat(2, "wallet", "48800"));
+        Play.Shows(Seat(2, "wallet", "48300"));
         Play.Do("click Player1", "wait 1");
         Play.Shows("Profile(Clone)/NameHolder/Name \"Ravi\"");
         Play.Do("click ProfileMessage", "wait 1");
