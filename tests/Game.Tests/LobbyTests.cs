@@ -140,6 +140,20 @@ public class LobbyTests
         Play.NoException();
     }
 
+    // a pause: minutes below zero borrow an hour; a clock past midnight still counts the time passed (23 h 30 min here)
+    [Fact]
+    public void HourlyBonusCountsAPauseAndMidnight()
+    {
+        Play.ToMenu("Dev", UserGet("\"bonus_time_left\": 0", "\"bonus_time_left\": 86550"));
+        GameData.GetInstance().userMetaData.bonus_startTime = DateTime.Now.AddSeconds(-190);
+        Play.Frames(60);
+        Play.Shows("LeftHanger/Timer \"23:59:");
+        GameData.GetInstance().userMetaData.bonus_startTime = DateTime.Now.AddMinutes(30);
+        Play.Frames(60);
+        Play.Shows("LeftHanger/Timer \"0:29:");
+        Play.NoException();
+    }
+
     // a free spin, then a paid one: the wheel stops at the known positions, the win and the chips show
     [Fact]
     public void WheelSpinsFreeThenForTickets()
@@ -162,6 +176,22 @@ public class LobbyTests
         Play.NoException();
     }
 
+    // a paid spin the server refuses: the wheel stops, the tickets come back, no win
+    [Fact]
+    public void WheelGivesTheTicketsBackWhenTheSpinFails()
+    {
+        string data = UserGet("\"fspin_time_left\": 0", "\"fspin_time_left\": 3600");
+        File.WriteAllText(Path.Combine(data, "amf", "WheelSpin.spin.json"), "{\"error\": {\"code\": 3, \"msg\": \"spin failed\"}}");
+        Play.ToMenu("Dev", data);
+        Play.Do("click WheelButton", "wait 1", "click Spin");
+        Sent("server: <- WheelSpin.spin", "{\"free_spin\":0}");
+        Play.UntilShown("TicketLeft \"5\"");
+        Play.Do("wait 5");
+        Play.Shows("Wheel/Content/Spin [button]");
+        Hidden("Won:");
+        Play.NoException();
+    }
+
     [Fact]
     public void WheelWarnsAndSendsNoSpinWithTooFewTickets()
     {
@@ -174,11 +204,14 @@ public class LobbyTests
         Play.NoException();
     }
 
-    // a Facebook user: the invite tab, gifts to chosen and all friends, the messages tab, accepting one, inviting
+    // a gift of Meera's with request id 9000N
+    const string Gift = "{\"gift_id\": \"9000N\", \"gift_data\": \"{\\\"id\\\":\\\"9000N_10000\\\",\\\"from\\\":{\\\"id\\\":\\\"10002\\\",\\\"name\\\":\\\"Meera\\\"}}\"}, ";
+
+    // a Facebook user: the invite tab, gifts to chosen and all friends, the messages tab, accepting one, then the last one, inviting
     [Fact]
     public void FriendsSendAndAcceptGifts()
     {
-        Play.ToMenu("Dev", facebook: true);
+        Play.ToMenu("Dev", UserGet("\"gifts_info\": [", "\"gifts_info\": [" + Gift.Replace("N", "2") + Gift.Replace("N", "3")), true);
         Play.Do("click GiftsButton", "wait 2");
         Play.Shows("InviteItem(Clone)/NameHolder/Name \"Ravi\"");
         Play.Shows("InviteItem(Clone)/NameHolder/Name \"Meera\"");
@@ -191,9 +224,12 @@ public class LobbyTests
         Play.Shows("GiftItem(Clone)/NameHolder/Name \"Ravi\"");
         Play.Shows("GiftLimit \"Received 0 / 10 today\"");
         Play.Do("click Accept");
-        Sent("server: <- Request.acceptReq", "\"req_id\":90001");
+        Sent("server: <- Request.acceptReq", "\"req_id\":90002");
         Play.UntilShown("GiftLimit \"Received 1 / 10 today\"");
-        Hidden("GiftItem(Clone)");
+        Play.Do("click Accept 2");
+        Sent("server: <- Request.acceptReq", "\"req_id\":90001");
+        Assert.Single(Play.Screen(), l => l.Contains("GiftItem(Clone)/NameHolder/Name \"Meera\""));
+        Hidden("\"Ravi\"");
         Play.Do("click FriendsClose", "wait 2", "click InviteButton");
         Play.Until("invite_clicked_lobby");
         Play.NoException();
@@ -202,8 +238,7 @@ public class LobbyTests
     [Fact]
     public void AcceptAllStopsAtTheGiftLimit()
     {
-        string gift = "{\"gift_id\": \"9000N\", \"gift_data\": \"{\\\"id\\\":\\\"9000N_10000\\\",\\\"from\\\":{\\\"id\\\":\\\"10002\\\",\\\"name\\\":\\\"Meera\\\"}}\"}, ";
-        Play.ToMenu("Dev", UserGet("\"gift_limit\": 10", "\"gift_limit\": 2", "\"gifts_info\": [", "\"gifts_info\": [" + gift.Replace("N", "2") + gift.Replace("N", "3")), true);
+        Play.ToMenu("Dev", UserGet("\"gift_limit\": 10", "\"gift_limit\": 2", "\"gifts_info\": [", "\"gifts_info\": [" + Gift.Replace("N", "2") + Gift.Replace("N", "3")), true);
         Play.Do("click GiftsButton", "wait 2", "click MessageTabButton", "wait 1");
         Assert.Equal(3, Play.Screen().Count(l => l.Contains("GiftItem(Clone)/NameHolder/Name")));
         Play.Do("click ReceiveAll", "wait 0.5");

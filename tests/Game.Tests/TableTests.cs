@@ -307,18 +307,71 @@ public class TableTests
         Play.NoException();
     }
 
+    // a refused join logs in again and rejoins through the Reconnect scene; sends while disconnected connect again
+    // with one set of handlers
+    [Fact]
+    public void JoinErrorAndSendsWhileDisconnectedConnectAgain()
+    {
+        Join();
+        SFSEvent.onJoinRoomError("no such room");
+        Play.Until("server: <- login");
+        Play.Until("scene: Reconnect");
+        Play.Until("server: <- zae03");
+        Play.Until("scene: Ingame");
+        Play.Do("wait 1");
+        SFServerHelper.GetInstance().EndConnection();
+        Assert.False(SFServerHelper.GetInstance().SendExtMsg("rae17", new System.Collections.Hashtable()));
+        Assert.False(SFServerHelper.GetInstance().SendExtMsg("rae17", new System.Collections.Hashtable()));
+        Play.Until("server: <- login");
+        Play.Frames(50);
+        Assert.Single(SFSEvent.onExtensionResponse.GetInvocationList());
+        Play.NoException();
+    }
+
+    // a seat's picture comes from Facebook for a Facebook id (here Ravi's), from the web for a URL, and reaches the
+    // player's seat when the user sat elsewhere while it was loading
+    [Fact]
+    public void PicturesReachTheirPlayersSeats()
+    {
+        string data = Table(NoRound[0], NoRound[1], "{\"aevt\": \"rae27\"", "{\"delay\": 600, \"aevt\": \"rae27\"");
+        string players = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "players.json"));
+        File.WriteAllText(Path.Combine(data, "players.json"), players.Replace("http://cardgame-server.example/pic/2002.png", "10001"));
+        Play.ToMenu("Dev", null, true);
+        Host.Server.DataDir = data;
+        Play.Do("click ClassicRoom(Clone)");
+        Play.Until("scene: Ingame");
+        Got("pic/2003.png");
+        Play.UntilShown(Seat(1, "playerName", "Ravi"));
+        Play.Frames(20);
+        Assert.NotNull(Room.GetSitData(1).profilePic);
+        Play.Do("click MenuButton", "wait 1", "click Standup");
+        Play.Until("server: <- rae35");
+        Play.Do("wait 2", "click SitArrow4");
+        Play.Until("server: <- rae27");
+        Event("rae36", "{'usr_data':{'id':'2004','chips':76000,'seat_id':1,'card_status':0,'xp':900,'level':8}}");
+        Event("rae13", "{'id':'2004','net_id':'g2004','name':'Meera','chips':76000,'xp':900,'level':8,'pic':'http://cardgame-server.example/pic/2004.png'}");
+        Event("rae27", "{'seat_id':'5'}");
+        Got("pic/2004.png");
+        Play.Frames(20);
+        Assert.Equal(3, Room.GetSitIndex("2004"));
+        Assert.NotNull(Room.GetSitData(3).profilePic);
+        Play.NoException();
+    }
+
     // server seats (1-based) rotate so that the user sits at client seat 2, even when the user comes last in rae21;
-    // a newcomer and the turns rotate the same way; no turn is -1
+    // a newcomer and the turns rotate the same way; no turn is -1; the first server seat can have the turn and the dealer
     [Fact]
     public void SeatsAndTurnsRotateAroundTheUser()
     {
-        Join(Table(NoRound[0], NoRound[1],
+        Join(Table(NoRound[0], NoRound[1], "\"cur_turn\": 0, \"time_left\": 0, \"dealer_seat\": 0", "\"cur_turn\": 1, \"time_left\": 600, \"dealer_seat\": 1",
             "\"0\": {\"id\": \"1001\", \"seat_id\": 3", "\"0\": {\"id\": \"2002\", \"seat_id\": 5",
             "\"1\": {\"id\": \"2002\", \"seat_id\": 2", "\"1\": {\"id\": \"2003\", \"seat_id\": 2",
             "\"2\": {\"id\": \"2003\", \"seat_id\": 4", "\"2\": {\"id\": \"1001\", \"seat_id\": 1"));
         Play.UntilShown(Seat(2, "playerName", "Tester"));
         Play.Shows(Seat(1, "playerName", "Ravi"));
         Play.Shows(Seat(3, "playerName", "Vikram"));
+        Assert.Equal(2, Room.CurTurnSit);
+        Assert.Equal(2, Room.DealerSit);
         Event("rae36", "{'usr_data':{'id':'2004','chips':76000,'seat_id':4,'card_status':0,'xp':900,'level':8}}");
         Play.UntilShown(Seat(0, "playerName", "Meera"));
         Event("rae32", "{'cur_turn':5,'curr_chaal':100,'time_left':20,'usr_round_count':1}");
@@ -350,7 +403,7 @@ public class TableTests
         Play.Frames(20);
     }
 
-    // blind pays half the chaal, seen the whole, a raise doubles (up to the chaal limit);
+    // blind pays half the chaal, seen the whole, a raise doubles (up to the chaal limit); a pot over a crore shows in crores;
     // more than the wallet opens the low-chips popup instead, whose yes opens the store
     [Fact]
     public void ChaalAmount()
@@ -376,6 +429,10 @@ public class TableTests
         Play.Until("server: <- rae07 {\"raise\":1}");
         Play.Shows(Seat(2, "wallet", "49550"));
 
+        Event("rae07", "{'chaal_user':'2002','curr_chaal':100,'pot_value':10050000,'raise':0,'chaal_xp':1}");
+        Play.Frames(100);
+        Play.Shows("Pot/PotValue \"1.00 Cr\"");
+
         UserTurn(8000);
         Play.Do("click Increase");
         Play.Shows("Chaal/Amount \"12800\"");
@@ -391,7 +448,7 @@ public class TableTests
     }
 
     // the pot goes to the seat of the winner the server names: after a show the hands left are revealed;
-    // when all others packed, none is; a user who wins to a new level is told so
+    // when all others packed, none is; a user who wins to a new level is told so; a win while the game is not in front shows no effect
     [Fact]
     public void PotGoesToTheWinner()
     {
@@ -428,6 +485,12 @@ public class TableTests
         Event("rae25", "{'user_info':{'id':'1001','chips':50200,'level':4,'xp':310},'win_xp':5,'chips_won':300,'active_cards':{}}");
         Play.UntilShown("Seat2/WinAnimation/Caption \"Winner\"");
         Play.Shows("LevelUp/LevelNoHolder/LevelNo \"4\"");
+
+        Play.Frames(500);
+        SFServerHelper.GetInstance().isInFront = false;
+        Event("rae25", "{'user_info':{'id':'2002','chips':42500,'level':5,'xp':310},'win_xp':5,'chips_won':300,'active_cards':{}}");
+        Play.Frames(50);
+        Assert.False(IngameController.GetInstance().winAnimObject.gameObject.activeSelf);
         Play.NoException();
     }
 }
