@@ -84,7 +84,7 @@ public class SFServerHelper : MonoBehaviour
 
     IEnumerator ConnectSFSServer(string configURL)
     {
-        WWW configObj = new WWW(configURL);
+        using WWW configObj = new WWW(configURL);
         yield return configObj;
 
         if (!string.IsNullOrEmpty(configObj.error))
