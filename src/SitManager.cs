@@ -274,7 +274,10 @@ public class SitManager : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
         }
         yield return new WaitForSeconds(0.5f);
-        IngameController.GetInstance().OnCoinFlyingDone(state, pid);
+        if (IngameController.GetInstance() != null)
+        {
+            IngameController.GetInstance().OnCoinFlyingDone(state, pid);
+        }
         isCoinFlyingToPot = false;
     }
 
