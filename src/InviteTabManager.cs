@@ -70,7 +70,7 @@ public class InviteTabManager : MonoBehaviour {
 			float base_y_pos = 780;
 			if(count>9) {
 				scrollRect.vertical = true;
-				Vector2 tempSize = (Vector2)baseScrollSize;
+				Vector2 tempSize = baseScrollSize;
 				if(count%3 != 0) {
 					tempSize.y += (count/3-1)*335;
 				}else {

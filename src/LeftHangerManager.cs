@@ -31,8 +31,7 @@ public class LeftHangerManager : MonoBehaviour
 		min = secs/60;
 		sec = secs%60;
 		
-		string timeStatus = "" + hour + ":" + min + ":" + sec;
-		timerText.text = timeStatus;
+		timerText.text = "" + hour + ":" + min + ":" + sec;
 		
 		int bonusAmount = GameData.GetInstance().userMetaData.base_bonus + GameData.GetInstance().userMetaData.lgn_bonus;
 		int tempVal = bonusAmount;

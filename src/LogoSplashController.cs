@@ -11,7 +11,7 @@ public class LogoSplashController : MonoBehaviour {
 
     void Awake()
     {
-        SoundHelper soundObject = SoundHelper.GetInstance();
+        SoundHelper.GetInstance();
         
         
     }

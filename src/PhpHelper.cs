@@ -65,12 +65,10 @@ public class PhpHelper : MonoBehaviour
         string loginthrough = string.Empty;
 
         //Login Through
-        #region Since
         if (isFacebookUser)
 	        loginthrough = "fb";
 	    else
 	        loginthrough = "guest";
-        #endregion
 
         string deviceName = SystemInfo.deviceName + SystemInfo.deviceUniqueIdentifier + SystemInfo.deviceModel;
         deviceName = deviceName.Replace (" ", string.Empty).Replace ("@", string.Empty).Replace ("(", string.Empty).Replace (")", string.Empty)
@@ -101,8 +99,7 @@ public class PhpHelper : MonoBehaviour
             }
         }
 
-        string device = "test";
-        device = "android";
+        string device = "android";
 
         string build = Application.version;
         string deviceVersion = build;

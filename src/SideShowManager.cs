@@ -400,7 +400,7 @@ public class SideShowManager : MonoBehaviour
         DisableUserControls();
         //send extension
         Hashtable data = new Hashtable();
-        data["response"] = (int)1;
+        data["response"] = 1;
         SFServerHelper.GetInstance().SendExtMsg("rae34", data, RoomData.GetInstance().xt_name);
         SoundHelper.GetInstance().StopSound(SoundHelper.SOUND_FILE_ID.SFX_CLOCK, false);
     }
@@ -410,7 +410,7 @@ public class SideShowManager : MonoBehaviour
         DisableUserControls();
         //send extension
         Hashtable data = new Hashtable();
-        data["response"] = (int)0;
+        data["response"] = 0;
         SFServerHelper.GetInstance().SendExtMsg("rae34", data, RoomData.GetInstance().xt_name);
         SoundHelper.GetInstance().StopSound(SoundHelper.SOUND_FILE_ID.SFX_CLOCK, false);
     }

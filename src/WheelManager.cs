@@ -40,7 +40,7 @@ public class WheelManager : MonoBehaviour {
 		
 	public void OnSpinClick(){
 
-		if (GameData.GetInstance ().userMetaData.fspin_time_left > 0 && GameData.GetInstance().userMetaData.tickets < (int)GameData.GetInstance().wheelData.tickets_per_spin) {
+		if (GameData.GetInstance ().userMetaData.fspin_time_left > 0 && GameData.GetInstance().userMetaData.tickets < GameData.GetInstance().wheelData.tickets_per_spin) {
 			OnWarning ();
 			return;
 		}
@@ -188,8 +188,7 @@ public class WheelManager : MonoBehaviour {
 				}
 
 			} else {
-				object[] array;
-				array = (object[])response;
+				object[] array = (object[])response;
 
 				foreach (object obj in array) {
 					
@@ -232,9 +231,7 @@ public class WheelManager : MonoBehaviour {
 		min = timeInSeconds / 60;
 		sec = timeInSeconds % 60;
 
-		string strTimeStamo = "Next free available in " + hour + "h " + min + "m " + sec + "s";
-
-		timerText.text = strTimeStamo;
+		timerText.text = "Next free available in " + hour + "h " + min + "m " + sec + "s";
 		timerText.gameObject.SetActive (true);
 
 		StartCoroutine (UpdateTimer ());
@@ -251,7 +248,7 @@ public class WheelManager : MonoBehaviour {
 		WinText.text = "Won: " + GameData.GetInstance().wheelData.innner_wheel[GameData.GetInstance().wheelData.wheel_stop_pos_inner] + " x " + GameData.GetInstance().wheelData.outer_wheel[GameData.GetInstance().wheelData.wheel_stop_pos_outer] + " = " + GameData.GetInstance().wheelData.chip_win_amount + " Chips!";
 		SoundHelper.GetInstance ().PlaySFX (SoundHelper.SOUND_FILE_ID.SFX_WHEEL_WIN);
 
-		int coinsToFly = (int)(GameData.GetInstance().wheelData.chip_win_amount/(long)100);
+		int coinsToFly = (int)(GameData.GetInstance().wheelData.chip_win_amount/100);
 
 		if (coinsToFly < 5) {
 			coinsToFly = 5;
@@ -343,11 +340,7 @@ public class WheelManager : MonoBehaviour {
 			min = timeInSeconds / 60;
 			sec = timeInSeconds % 60;
 
-			string strTimeStamo;
-
-			strTimeStamo = "Next free available in " + hour + "h " + min + "m " + sec + "s";
-
-			timerText.text = strTimeStamo;
+			timerText.text = "Next free available in " + hour + "h " + min + "m " + sec + "s";
 
 			StartCoroutine (UpdateTimer ());
 		}
