@@ -13,7 +13,7 @@ public class AddFriendsMenu : MonoBehaviour {
 	private void LoadRows()
 	{
 		int count = UserAccount.GetInstance ().friendList.Count ;
-		float Posy = (((int)(count / 2) )*180);
+		float Posy = (count / 2) * 180;
 		ItemRow_Add itemPanel;
 		Vector2 sizeDelta= parent.sizeDelta;
 		sizeDelta.y += 180;
@@ -33,9 +33,9 @@ public class AddFriendsMenu : MonoBehaviour {
 		}
 		parent.sizeDelta = sizeDelta;
 		float diff = (parent.sizeDelta.y - 1040);
-		Vector3 posY = parent.transform.localPosition;
-		posY.y = -(diff / 2);
-		parent.transform.localPosition = posY;
+		Vector3 parentPos = parent.transform.localPosition;
+		parentPos.y = -(diff / 2);
+		parent.transform.localPosition = parentPos;
 	}
 
 	public void OnAddAllFriend()

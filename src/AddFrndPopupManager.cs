@@ -57,14 +57,14 @@ public class AddFrndPopupManager : MonoBehaviour {
 
 	IEnumerator OpenPopUpEffect()
 	{
-		float deltaTime = 0;
+		float elapsedTime = 0;
 
 		while (RightBar.transform.localPosition.x <= barPosFinal) {
 
 			Vector3 leftPos = LeftBar.transform.localPosition;
 			Vector3 rightPos = RightBar.transform.localPosition;
-			deltaTime += BarOpenTime * 0.001f;
-			float speed = barAcceleration * deltaTime;
+			elapsedTime += BarOpenTime * 0.001f;
+			float speed = barAcceleration * elapsedTime;
 			leftPos.x -= speed;
 			rightPos.x += speed;
 			LeftBar.transform.localPosition = leftPos;
@@ -79,12 +79,12 @@ public class AddFrndPopupManager : MonoBehaviour {
 		LeftBar.transform.localPosition = leftPosLast;
 		RightBar.transform.localPosition = rightPosLast;
 
-		deltaTime = 0;
+		elapsedTime = 0;
 
 		while (ContentPanel.transform.localPosition.y > ContentPanel.rect.height) {
 
-			deltaTime += Time.fixedDeltaTime;
-			float speed = dropDownAcceleration * deltaTime;
+			elapsedTime += Time.fixedDeltaTime;
+			float speed = dropDownAcceleration * elapsedTime;
 			Vector3 Pos = ContentPanel.transform.localPosition;
 			Pos.y +=  speed;
 			ContentPanel.transform.localPosition = Pos;
@@ -110,11 +110,11 @@ public class AddFrndPopupManager : MonoBehaviour {
 
 	IEnumerator ClosePopUpEffect()
 	{
-		float deltaTime = 0;
+		float elapsedTime = 0;
 
 		while (ContentPanel.transform.localPosition.y <= ContentPanel.rect.height*2) {
-			deltaTime += Time.fixedDeltaTime;
-			float speed = dropDownAcceleration * deltaTime;
+			elapsedTime += Time.fixedDeltaTime;
+			float speed = dropDownAcceleration * elapsedTime;
 			Vector3 Pos = ContentPanel.transform.localPosition;
 			Pos.y -= speed;
 			ContentPanel.transform.localPosition = Pos;
@@ -126,14 +126,14 @@ public class AddFrndPopupManager : MonoBehaviour {
 		PosLast.y = ContentPanel.rect.height*2;
 		ContentPanel.transform.localPosition = PosLast;
 
-		deltaTime = 0;
+		elapsedTime = 0;
 
 		while (RightBar.transform.localPosition.x >= barPosHidden) {
 
 			Vector3 leftPos = LeftBar.transform.localPosition;
 			Vector3 rightPos = RightBar.transform.localPosition;
-			deltaTime += BarOpenTime * 0.001f;
-			float speed = barAcceleration * deltaTime;
+			elapsedTime += BarOpenTime * 0.001f;
+			float speed = barAcceleration * elapsedTime;
 			leftPos.x += speed;
 			rightPos.x -= speed;
 			LeftBar.transform.localPosition = leftPos;

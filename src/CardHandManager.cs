@@ -185,7 +185,7 @@ public class CardHandManager : MonoBehaviour
         }
 	}
 
-    public void OnSingleCardDistributionComplete(GameObject lerpComp)
+    public void OnSingleCardDistributionComplete(GameObject card)
     {
         DistribCardCount++;
         if (DistribCardCount == (totalPlayer * 3))

@@ -34,22 +34,22 @@ public class CardHelper : MonoBehaviour
 	{
 		GameObject card;
 
-		int count = 0;
+		int cardIndex = 0;
 		foreach (string k in CardNames)
         {
 			if (k.Equals(num))
             {
 				break;
             }
-			count++;
+			cardIndex++;
 		}
 
         if (isUICard)
-			card = Instantiate(CardTemplatesUI[count]) as GameObject;
+			card = Instantiate(CardTemplatesUI[cardIndex]) as GameObject;
 		else
-			card = Instantiate(CardTemplatesWorld[count]) as GameObject;
+			card = Instantiate(CardTemplatesWorld[cardIndex]) as GameObject;
 
-		card = LoadCardAttribute(count, card,type,isUICard);
+		card = LoadCardAttribute(cardIndex, card,type,isUICard);
         if(!isUICard)
 		    card.transform.parent = this.transform;
 		

@@ -13,8 +13,8 @@ public class ChatMsgBundle : MonoBehaviour {
         goMsg.text = msg;
 
         height = goName.gameObject.GetComponent<RectTransform>().sizeDelta.y;
-        var a = (msg.Length + 25.0f) / 25.0f;
-        height += (goMsg.gameObject.GetComponent<RectTransform>().sizeDelta.y) * (int)a;
+        var lineCount = (msg.Length + 25.0f) / 25.0f;
+        height += (goMsg.gameObject.GetComponent<RectTransform>().sizeDelta.y) * (int)lineCount;
 
         Vector2 sizeV2 = this.gameObject.GetComponent<RectTransform>().sizeDelta;
         sizeV2.y = height;

@@ -6,7 +6,7 @@ using Facebook.Unity;
 
 public class FbHelper : MonoBehaviour
 {
-    bool isLoginOnscveneLode;
+    bool loginOnSceneLoad;
     public LogInController EventReceiver;
     bool isLogInRequested;
     bool isReadyToLogIn;
@@ -18,8 +18,8 @@ public class FbHelper : MonoBehaviour
 
     public bool logInOnSceneLoad
     {
-        get { return isLoginOnscveneLode; }
-        set { isLoginOnscveneLode = value; }
+        get { return loginOnSceneLoad; }
+        set { loginOnSceneLoad = value; }
     }
 
     public static AccessToken FBAuthToken
@@ -57,7 +57,7 @@ public class FbHelper : MonoBehaviour
         isLogInRequested = false;
         isReadyToLogIn = false;
         loggedIn = false;
-        isLoginOnscveneLode = false;
+        loginOnSceneLoad = false;
     }
 
     // Use this for initialization

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class GiftPanel : MonoBehaviour
 {
     private int curSelectedGiftIndex;
-    public int selectedFrom;
+    public int selectedTo;
 
     public Sprite[] StickerSprites;
     public GiftItem[] gifts;
@@ -63,8 +63,8 @@ public class GiftPanel : MonoBehaviour
             OnClose();
             return;
         }
-        int curdex = IngameController.GetInstance().giftPanel.selectedFrom;
-        string to_user = RoomData.GetInstance().GetSitData(curdex).user_id;
+        int targetSit = IngameController.GetInstance().giftPanel.selectedTo;
+        string to_user = RoomData.GetInstance().GetSitData(targetSit).user_id;
         Hashtable packet = new Hashtable();
         packet["gift_id"] = StickerData.GetInstance().GetAllData()[curSelectedGiftIndex].id;
         packet["to_user"] = to_user;

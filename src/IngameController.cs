@@ -117,7 +117,7 @@ public class IngameController : MonoBehaviour
                     BootInfoClassic.transform.SetParent(this.UiCanvas.transform);
                     
                     //Handle the resolution related calculation
-                    RectTransform ContainerTransform = (RectTransform)BootInfoClassic.gameObject.GetComponent<RectTransform>();
+                    RectTransform ContainerTransform = BootInfoClassic.gameObject.GetComponent<RectTransform>();
                     ContainerTransform.localPosition = Vector3.zero;
                     ContainerTransform.localScale = Vector3.one;
                     ContainerTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
@@ -130,7 +130,7 @@ public class IngameController : MonoBehaviour
                     BootInfoClassic.transform.SetParent(this.UiCanvas.transform);
                     BootInfoClassic.Heading.text = "Blind Room";
                     //Handle the resolution related calculation
-                    RectTransform ContainerTransform = (RectTransform)BootInfoClassic.gameObject.GetComponent<RectTransform>();
+                    RectTransform ContainerTransform = BootInfoClassic.gameObject.GetComponent<RectTransform>();
                     ContainerTransform.localPosition = Vector3.zero;
                     ContainerTransform.localScale = Vector3.one;
                     ContainerTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
@@ -142,7 +142,7 @@ public class IngameController : MonoBehaviour
                     BootInfo BootInfoJohukum = Instantiate(Pf_Info_JoHukum).GetComponent<BootInfo>();
                         BootInfoJohukum.transform.SetParent(this.UiCanvas.transform);
                     //Handle the resolution related calculation
-                    RectTransform ContainerTransform = (RectTransform)BootInfoJohukum.gameObject.GetComponent<RectTransform>();
+                    RectTransform ContainerTransform = BootInfoJohukum.gameObject.GetComponent<RectTransform>();
                     ContainerTransform.localPosition = Vector3.zero;
                     ContainerTransform.localScale = Vector3.one;
                     ContainerTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
@@ -154,7 +154,7 @@ public class IngameController : MonoBehaviour
                     BootInfo BootInfoJokerClub = Instantiate(Pf_Info_JokersClub).GetComponent<BootInfo>();
                     BootInfoJokerClub.transform.SetParent(this.UiCanvas.transform);
                     //Handle the resolution related calculation
-                    RectTransform ContainerTransform = (RectTransform)BootInfoJokerClub.gameObject.GetComponent<RectTransform>();
+                    RectTransform ContainerTransform = BootInfoJokerClub.gameObject.GetComponent<RectTransform>();
                     ContainerTransform.localPosition = Vector3.zero;
                     ContainerTransform.localScale = Vector3.one;
                     ContainerTransform.sizeDelta = new Vector2(Screen.width, Screen.height);
@@ -255,7 +255,7 @@ public class IngameController : MonoBehaviour
             //Pot Coins
             if (RoomData.GetInstance().pot_value > 0)
             {
-                GameObject Temp;
+                GameObject potCoin;
                 int max_count = RoomData.GetInstance().pot_value;
                 if (max_count > 20)
                 {
@@ -267,25 +267,25 @@ public class IngameController : MonoBehaviour
                 }
                 for (int i = 0; i < max_count; i++)
                 {
-                    Temp = (GameObject)Instantiate(SitListWorld[0].CoinPF);
-                    Temp.transform.SetParent(transform, false);
+                    potCoin = (GameObject)Instantiate(SitListWorld[0].CoinPF);
+                    potCoin.transform.SetParent(transform, false);
                     Vector3 pos = Vector3.zero;
                     pos.x = UnityEngine.Random.Range(-50f, 50f);
                     pos.y = UnityEngine.Random.Range(-50f, 50f);
                     pos.z = 310;
-                    Temp.transform.position = pos;
+                    potCoin.transform.position = pos;
                     float ang = UnityEngine.Random.Range(0f, 359f);
-                    Temp.transform.eulerAngles = new Vector3(40, 0, ang);
+                    potCoin.transform.eulerAngles = new Vector3(40, 0, ang);
                     int CoinIndex = UnityEngine.Random.Range(1, 7);
                     var texture = Resources.Load("Ingame/ChipsTexture_0" + CoinIndex) as Texture2D;
 
-                    Temp.transform.GetComponentInChildren<MeshRenderer>().material.mainTexture = texture;
+                    potCoin.transform.GetComponentInChildren<MeshRenderer>().material.mainTexture = texture;
 
-                    var clerp = Temp.AddComponent<AtoB_Lerp>();
+                    var clerp = potCoin.AddComponent<AtoB_Lerp>();
                     clerp.enabled = false;
                     clerp.fadeOut = false;
 
-                    Temp.name = "Coin";
+                    potCoin.name = "Coin";
                 }
             }
 
@@ -829,7 +829,7 @@ public class IngameController : MonoBehaviour
             }
             else
             {
-                playerIndex= ingameMenu.userLastSeatActual; //willrevive with this index only
+                playerIndex= ingameMenu.userLastClientSeat; //willrevive with this index only
             }
         }
         //reset last chaal amount
@@ -1005,7 +1005,7 @@ public class IngameController : MonoBehaviour
     /// <param name="sitIndex"></param>
     public void OnGiftClick(int sitIndex)
     {
-        giftPanel.selectedFrom = sitIndex;
+        giftPanel.selectedTo = sitIndex;
         giftPanel.gameObject.SetActive(true);
     }
 
@@ -1075,7 +1075,7 @@ public class IngameController : MonoBehaviour
             gift.transform.localPosition = originPos;
             gift.transform.localScale = new Vector3(0.6F, 0.6F, 1F);
             AtoB_Lerp clerp = gift.AddComponent<AtoB_Lerp>();
-            clerp.endPos = StickerPosObj[giftPanel.selectedFrom].localPosition;
+            clerp.endPos = StickerPosObj[giftPanel.selectedTo].localPosition;
             clerp.speed = 0.1f;
             clerp.ReachOffset = 10f;
             clerp.AddCompleteListener(StickerReachPos);
@@ -1189,10 +1189,10 @@ public class IngameController : MonoBehaviour
             yield return new WaitForSeconds(Time.fixedDeltaTime);
         }
 
-        Vector3 endPos = (SitListWorld[sitIndex].transform).localPosition;
+        Vector3 endPos = SitListWorld[sitIndex].transform.localPosition;
         AtoB_Lerp[] chipList = transform.GetComponentsInChildren<AtoB_Lerp>();
         int totalChips = chipList.Length;
-        int potSpeed = RoomData.GetInstance().pot_value / (totalChips - 2);
+        int amountPerChip = RoomData.GetInstance().pot_value / (totalChips - 2);
 
         SoundHelper.GetInstance().PlaySFX(SoundHelper.SOUND_FILE_ID.SFX_CHIPS_COLLECTION);
 
@@ -1206,20 +1206,20 @@ public class IngameController : MonoBehaviour
 
         for (int i = 0; i < totalChips; i++)
         {
-            if ((chipList[i]) != null)
+            if (chipList[i] != null)
             {
                 chipList[i].enabled = true;
-                (chipList[i]).destroyOnReach = true;
-                (chipList[i]).rotate = true;
-                (chipList[i]).endPos = endPos;
-                (chipList[i]).AddCompleteListener(OnChipReach);
+                chipList[i].destroyOnReach = true;
+                chipList[i].rotate = true;
+                chipList[i].endPos = endPos;
+                chipList[i].AddCompleteListener(OnChipReach);
                 if (RoomData.GetInstance().pot_value > 0)
                 {
-                    RoomData.GetInstance().pot_value -= potSpeed;
+                    RoomData.GetInstance().pot_value -= amountPerChip;
                     if (RoomData.GetInstance().pot_value < 0)
                     {
                         //remove lst coins showing amount
-                        showAmount += RoomData.GetInstance().pot_value + potSpeed;
+                        showAmount += RoomData.GetInstance().pot_value + amountPerChip;
                         if (sitIndex != 2)
                         {
                             SitListWorld[sitIndex].SetWinAmountDisplay(showAmount);
@@ -1228,7 +1228,7 @@ public class IngameController : MonoBehaviour
                     }
                     else
                     {
-                        showAmount += potSpeed;
+                        showAmount += amountPerChip;
                         if (sitIndex != 2)
                         {
                             SitListWorld[sitIndex].SetWinAmountDisplay(showAmount);
@@ -1258,7 +1258,7 @@ public class IngameController : MonoBehaviour
         ingameHUD.SetRoomDataHUD(RoomData.GetInstance().GetSitData(2).chip_count, RoomData.GetInstance().chaal_chips);
     }
 
-    public void OnChipReach(GameObject lerpComp)
+    public void OnChipReach(GameObject chip)
     {
         //we are not using it pot value update method while chip reach the winner's pot
     }

@@ -27,7 +27,7 @@ public class IngameMenuManager : MonoBehaviour {
 			return user_last_sit_index;
 		}
 	}
-	public int userLastSeatActual {
+	public int userLastClientSeat {
 		get {
 			return user_last_sit_index_client;
 		}
@@ -70,11 +70,11 @@ public class IngameMenuManager : MonoBehaviour {
 	IEnumerator MenuPanelShow (bool show) {
 		
 		if(show == true) {
-			float deltaTime = 0.0f;
+			float elapsedTime = 0.0f;
 			Vector2 CurSize = TopBar.sizeDelta;
 			while(CurSize.x <= barWidthFinal) {
-				deltaTime += BarOpenTime * 0.001f;
-				float speed = barAcceleration * deltaTime;
+				elapsedTime += BarOpenTime * 0.001f;
+				float speed = barAcceleration * elapsedTime;
 				CurSize.x += speed;
 				TopBar.sizeDelta = CurSize;
 				yield return new WaitForSeconds(BarOpenTime * 0.001f);
@@ -82,11 +82,11 @@ public class IngameMenuManager : MonoBehaviour {
 			CurSize.x = barWidthFinal;
 			TopBar.sizeDelta = CurSize;
 
-			deltaTime = 0.0f;
+			elapsedTime = 0.0f;
 			Vector3 CurMenuPos = MenuContainer.localPosition;
 			while(CurMenuPos.y >= menuPanelFinal) {
-				deltaTime += DropDownTime * 0.001f;
-				float speed = dropDownAcceleration * deltaTime;
+				elapsedTime += DropDownTime * 0.001f;
+				float speed = dropDownAcceleration * elapsedTime;
 				CurMenuPos.y += speed;
 				MenuContainer.localPosition = CurMenuPos;
 				yield return new WaitForSeconds(DropDownTime * 0.001f);
@@ -94,11 +94,11 @@ public class IngameMenuManager : MonoBehaviour {
 			CurMenuPos.y = menuPanelFinal;
 			MenuContainer.localPosition = CurMenuPos;
 		}else {
-			float deltaTime = 0.0f;
+			float elapsedTime = 0.0f;
 			Vector3 CurMenuPos = MenuContainer.localPosition;
 			while(CurMenuPos.y < menuPanelHidden) {
-				deltaTime += DropDownTime * 0.001f;
-				float speed = dropDownAcceleration * deltaTime;
+				elapsedTime += DropDownTime * 0.001f;
+				float speed = dropDownAcceleration * elapsedTime;
 				CurMenuPos.y -= speed;
 				MenuContainer.localPosition = CurMenuPos;
 				yield return new WaitForSeconds(DropDownTime * 0.001f);
@@ -106,11 +106,11 @@ public class IngameMenuManager : MonoBehaviour {
 			CurMenuPos.y = menuPanelHidden;
 			MenuContainer.localPosition = CurMenuPos;
 
-			deltaTime = 0.0f;
+			elapsedTime = 0.0f;
 			Vector2 CurSize = TopBar.sizeDelta;
 			while(CurSize.x > barWidthHidden) {
-				deltaTime += BarOpenTime * 0.001f;
-				float speed = barAcceleration * deltaTime;
+				elapsedTime += BarOpenTime * 0.001f;
+				float speed = barAcceleration * elapsedTime;
 				CurSize.x -= speed;
 				TopBar.sizeDelta = CurSize;
 				yield return new WaitForSeconds(BarOpenTime * 0.001f);

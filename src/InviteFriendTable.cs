@@ -51,18 +51,18 @@ public class InviteFriendTable : MonoBehaviour {
 			return;
 		}
 		float y_pos = (friendCount/2)*180;
-		ItemRow_Invite temp;
+		ItemRow_Invite row;
 		Vector2 size = parent.sizeDelta;
 		size.y += 180;
 		for(int i=0;i<friendCount;i++) {
-			temp = GameObject.Instantiate(RowPF).GetComponent<ItemRow_Invite>();
-			temp.transform.SetParent(parent.transform);
+			row = GameObject.Instantiate(RowPF).GetComponent<ItemRow_Invite>();
+			row.transform.SetParent(parent.transform);
 			Vector3 pos = Vector3.zero;
 			pos.y = y_pos;
-			temp.transform.localPosition = pos;
-			temp.transform.localScale = Vector3.one;
+			row.transform.localPosition = pos;
+			row.transform.localScale = Vector3.one;
 			y_pos -= 180;
-			temp.SetInfo(i,tempFrndlist[i].displayPic,tempFrndlist[i].first_name,(i+1)*1000,this);
+			row.SetInfo(i,tempFrndlist[i].displayPic,tempFrndlist[i].first_name,(i+1)*1000,this);
 			if(i>=5)
 				size.y += 180;
 		}

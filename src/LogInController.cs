@@ -169,7 +169,7 @@ public class LogInController : MonoBehaviour {
         SceneManager.LoadScene("Menu");
     }
 
-    void FetchGiftData()
+    void FetchUserGameStats()
     {
         AMFHelper.GetInstance().CallAMF("UserGameStats.get", "{\"friend_id\":" + GameData.GetInstance().gameLoginConfig.user_id + "}", OnUserGameStateReceive);
     }

@@ -28,9 +28,9 @@ public class PopupTransform : MonoBehaviour {
 		gravity = 30f;
 		timeDisplaced = 0;
 		effectTime = 0.25f;
-		float v = effectTime / Time.fixedDeltaTime;
-		upSpeed = (Screen.height + Screen.height * 0.05f + 0.5f * gravity * (v * v)) / v;
-		downSpeed = -(upSpeed - gravity * v) * 2.5f;
+		float effectSteps = effectTime / Time.fixedDeltaTime;
+		upSpeed = (Screen.height + Screen.height * 0.05f + 0.5f * gravity * (effectSteps * effectSteps)) / effectSteps;
+		downSpeed = -(upSpeed - gravity * effectSteps) * 2.5f;
 	}
 
 	void OnEnable(){

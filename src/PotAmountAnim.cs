@@ -9,27 +9,27 @@ public class PotAmountAnim : MonoBehaviour
 	public float EndOpacity;
 	public float LerpRef;
 
-	private Vector2 CCode;
-	private Vector2 CCodeEnd;
+	private Vector2 opacity;
+	private Vector2 opacityEnd;
 	private bool isAnimating = false;
 
 	void Awake()
 	{
 		isAnimating = false;
-		CCodeEnd = new Vector2(EndOpacity,EndOpacity);
-		AtoB_Lerp mlerf = (AtoB_Lerp)gameObject.GetComponent<AtoB_Lerp>();
-		mlerf.AddCompleteListener(new System.Action<GameObject>(OnTransformComplete));
+		opacityEnd = new Vector2(EndOpacity,EndOpacity);
+		AtoB_Lerp lerp = gameObject.GetComponent<AtoB_Lerp>();
+		lerp.AddCompleteListener(new System.Action<GameObject>(OnTransformComplete));
 	}
 
 	public void ShowStart(int amount)
 	{
-		CCode = Vector2.one;
+		opacity = Vector2.one;
 		Amount.text = ""+StaticUtil.GetformatAmount(amount,"Cr",10000000,2);
 	}
 	
 	public void ShowStart(string content)
 	{
-		CCode = Vector2.one;
+		opacity = Vector2.one;
 		Amount.text = ""+content;
 	}
 
@@ -42,18 +42,18 @@ public class PotAmountAnim : MonoBehaviour
 	{
 		if(isAnimating)
 		{
-			CCode = Vector2.Lerp(CCode,CCodeEnd,LerpRef);
+			opacity = Vector2.Lerp(opacity,opacityEnd,LerpRef);
 
 			Color tempCol = Bg.color;
-			tempCol.a = CCode.x;
+			tempCol.a = opacity.x;
 			Bg.color = tempCol;
 
 			tempCol = Chip.color;
-			tempCol.a = CCode.x;
+			tempCol.a = opacity.x;
 			Chip.color = tempCol;
 
 			tempCol = Amount.color;
-			tempCol.a = CCode.x;
+			tempCol.a = opacity.x;
 			Amount.color = tempCol;
 
 			if(tempCol.a <= 0.1f)

@@ -229,30 +229,30 @@ public class SFServerHelper : MonoBehaviour
 
                     Debug.Log("Json Data : " + data.ToJson());
                     JsonData tableData = data["data"];
-                    string altUserId = tableData["chaal_user"].ToString();
-                    int altSit = RoomData.GetInstance().GetSitIndex(altUserId);
-                    int.TryParse(tableData["curr_chaal"].ToString(), out RoomData.GetInstance().GetSitData(altSit).last_chaal_amount);
+                    string chaalUser = tableData["chaal_user"].ToString();
+                    int chaalSit = RoomData.GetInstance().GetSitIndex(chaalUser);
+                    int.TryParse(tableData["curr_chaal"].ToString(), out RoomData.GetInstance().GetSitData(chaalSit).last_chaal_amount);
                     int.TryParse(tableData["pot_value"].ToString(), out RoomData.GetInstance().pot_value);
-                    int altRaise;
-                    int.TryParse(tableData["raise"].ToString(), out altRaise);
+                    int raise;
+                    int.TryParse(tableData["raise"].ToString(), out raise);
 
-                    int alt_xp_chaal;
-                    int.TryParse(tableData["chaal_xp"].ToString(), out alt_xp_chaal);
-                    if (altSit != 2)
+                    int chaalXp;
+                    int.TryParse(tableData["chaal_xp"].ToString(), out chaalXp);
+                    if (chaalSit != 2)
                     {
-                        RoomData.GetInstance().GetSitData(altSit).chip_count -= RoomData.GetInstance().GetSitData(altSit).last_chaal_amount;
+                        RoomData.GetInstance().GetSitData(chaalSit).chip_count -= RoomData.GetInstance().GetSitData(chaalSit).last_chaal_amount;
                     }
 
                     if (IngameController.GetInstance() != null && isInFront)
                     {
                         IngameController.GetInstance().ingameHUD.SetPotValue(RoomData.GetInstance().pot_value, true);
-                        if (altSit != 2)
+                        if (chaalSit != 2)
                         {
-                            bool isRaise = (altRaise == 0) ? false : true;
-                            IngameController.GetInstance().OnOtherPlayerChaal(altSit, isRaise);
+                            bool isRaise = (raise == 0) ? false : true;
+                            IngameController.GetInstance().OnOtherPlayerChaal(chaalSit, isRaise);
                         }
                     }
-                    RoomData.GetInstance().UpdateSitData(altUserId, RoomData.GetInstance().GetSitData(altSit).chip_count, (RoomData.GetInstance().GetSitData(altSit).xp + alt_xp_chaal), RoomData.GetInstance().GetSitData(altSit).level);
+                    RoomData.GetInstance().UpdateSitData(chaalUser, RoomData.GetInstance().GetSitData(chaalSit).chip_count, (RoomData.GetInstance().GetSitData(chaalSit).xp + chaalXp), RoomData.GetInstance().GetSitData(chaalSit).level);
                     break;
 
                 case "rae08":
@@ -528,43 +528,43 @@ public class SFServerHelper : MonoBehaviour
                     JsonData winCards = winData["active_cards"];
 
                     SitData userWin = RoomData.GetInstance().GetSitData(2);
-                    int elseTurn = userWin.ActualtSitId; // if user is present in sit .. use that sit data
+                    int userWinSeat = userWin.ActualtSitId; // if user is present in sit .. use that sit data
                     if (userWin.isEmpty && IngameController.GetInstance() != null)   // if not then use last used user sit to render the card data
                     {
-                        elseTurn = IngameController.GetInstance().ingameMenu.userLastSeat;
+                        userWinSeat = IngameController.GetInstance().ingameMenu.userLastSeat;
                     }
 
                     if (winCards["1"] != null)
                     {
-                        int final_seat_id = (7 - elseTurn) % 5;
+                        int final_seat_id = (7 - userWinSeat) % 5;
                         JsonData card1 = winCards["1"];
                         RoomData.GetInstance().GetSitData(final_seat_id).SetCardData(card1);
                     }
 
                     if (winCards["2"] != null)
                     {
-                        int final_seat_id = (8 - elseTurn) % 5;
+                        int final_seat_id = (8 - userWinSeat) % 5;
                         JsonData card2 = winCards["2"];
                         RoomData.GetInstance().GetSitData(final_seat_id).SetCardData(card2);
                     }
 
                     if (winCards["3"] != null)
                     {
-                        int final_seat_id = (9 - elseTurn) % 5;
+                        int final_seat_id = (9 - userWinSeat) % 5;
                         JsonData card3 = winCards["3"];
                         RoomData.GetInstance().GetSitData(final_seat_id).SetCardData(card3);
                     }
 
                     if (winCards["4"] != null)
                     {
-                        int final_seat_id = (10 - elseTurn) % 5;
+                        int final_seat_id = (10 - userWinSeat) % 5;
                         JsonData card4 = winCards["4"];
                         RoomData.GetInstance().GetSitData(final_seat_id).SetCardData(card4);
                     }
 
                     if (winCards["5"] != null)
                     {
-                        int final_seat_id = (11 - elseTurn) % 5;
+                        int final_seat_id = (11 - userWinSeat) % 5;
                         JsonData card5 = winCards["5"];
                         RoomData.GetInstance().GetSitData(final_seat_id).SetCardData(card5);
                     }
@@ -634,17 +634,17 @@ public class SFServerHelper : MonoBehaviour
 
                     JsonData new_round_info = newRoundData["round_info"];
                     SitData userSeen = RoomData.GetInstance().GetSitData(2);
-                    int elseTurnRound = userSeen.ActualtSitId; // if user is present in sit .. use that sit data
+                    int userRoundSeat = userSeen.ActualtSitId; // if user is present in sit .. use that sit data
                     if (userSeen.isEmpty && IngameController.GetInstance() != null)   // if not then use last used user sit to render the card data
                     {
-                        elseTurnRound = IngameController.GetInstance().ingameMenu.userLastSeat;
+                        userRoundSeat = IngameController.GetInstance().ingameMenu.userLastSeat;
                     }
 
                     if (new_round_info["1"] != null)
                     {
                         int cardStatus1;
                         int.TryParse(new_round_info["1"].ToString(), out cardStatus1);
-                        int final_seat_id = (7 - elseTurnRound) % 5;
+                        int final_seat_id = (7 - userRoundSeat) % 5;
                         RoomData.GetInstance().SetSitCardStatus(final_seat_id, (SitManager._CARD_STATUS)cardStatus1);
                     }
 
@@ -652,7 +652,7 @@ public class SFServerHelper : MonoBehaviour
                     {
                         int cardStatus2;
                         int.TryParse(new_round_info["2"].ToString(), out cardStatus2);
-                        int final_seat_id = (8 - elseTurnRound) % 5;
+                        int final_seat_id = (8 - userRoundSeat) % 5;
                         RoomData.GetInstance().SetSitCardStatus(final_seat_id, (SitManager._CARD_STATUS)cardStatus2);
                     }
 
@@ -660,7 +660,7 @@ public class SFServerHelper : MonoBehaviour
                     {
                         int cardStatus3;
                         int.TryParse(new_round_info["3"].ToString(), out cardStatus3);
-                        int final_seat_id = (9 - elseTurnRound) % 5;
+                        int final_seat_id = (9 - userRoundSeat) % 5;
                         RoomData.GetInstance().SetSitCardStatus(final_seat_id, (SitManager._CARD_STATUS)cardStatus3);
                     }
 
@@ -668,7 +668,7 @@ public class SFServerHelper : MonoBehaviour
                     {
                         int cardStatus4;
                         int.TryParse(new_round_info["4"].ToString(), out cardStatus4);
-                        int final_seat_id = (10 - elseTurnRound) % 5;
+                        int final_seat_id = (10 - userRoundSeat) % 5;
                         RoomData.GetInstance().SetSitCardStatus(final_seat_id, (SitManager._CARD_STATUS)cardStatus4);
                     }
 
@@ -676,7 +676,7 @@ public class SFServerHelper : MonoBehaviour
                     {
                         int cardStatus5;
                         int.TryParse(new_round_info["5"].ToString(), out cardStatus5);
-                        int final_seat_id = (11 - elseTurnRound) % 5;
+                        int final_seat_id = (11 - userRoundSeat) % 5;
                         RoomData.GetInstance().SetSitCardStatus(final_seat_id, (SitManager._CARD_STATUS)cardStatus5);
                     }
 
@@ -690,8 +690,8 @@ public class SFServerHelper : MonoBehaviour
 
                 case "rae30":
                     Debug.Log("RAE30: Json Data : " + data.ToJson());
-                    JsonData aetherData = data["data"];
-                    JsonData myData = aetherData["myCrdData"];
+                    JsonData userCardData = data["data"];
+                    JsonData myData = userCardData["myCrdData"];
                     RoomData.GetInstance().GetSitData(2).SetCardData(myData);
                     break;
 
@@ -734,13 +734,13 @@ public class SFServerHelper : MonoBehaviour
                     won -= 1;
 
                     SitData userSideShow = RoomData.GetInstance().GetSitData(2);
-                    int elseTurnSide = 2 - userSideShow.ActualtSitId; // if user is present in sit .. use that sit data
+                    int seatShift = 2 - userSideShow.ActualtSitId; // if user is present in sit .. use that sit data
                     if (userSideShow.isEmpty && IngameController.GetInstance() != null)   // if not then use last used user sit to render the card data
                     {
-                        elseTurnSide = 2 - IngameController.GetInstance().ingameMenu.userLastSeat;
+                        seatShift = 2 - IngameController.GetInstance().ingameMenu.userLastSeat;
                     }
-                    lost = (lost + elseTurnSide + 5) % 5;
-                    won = (won + elseTurnSide + 5) % 5;
+                    lost = (lost + seatShift + 5) % 5;
+                    won = (won + seatShift + 5) % 5;
 
                     if (IngameController.GetInstance() != null)
                     {
@@ -780,34 +780,34 @@ public class SFServerHelper : MonoBehaviour
                     }
                     break;
                 case "rae39":
-                    JsonData aetherGiftData = data["data"];
+                    JsonData giftData = data["data"];
                     if (IngameController.GetInstance() != null)
                     {
-                        string toUserId = aetherGiftData["to_user"].ToString();
-                        string fromUserId = aetherGiftData["from_user"].ToString();
-                        int aetherGiftIndexStatus;
-                        int.TryParse(aetherGiftData["gift_id"].ToString(), out aetherGiftIndexStatus);
+                        string toUserId = giftData["to_user"].ToString();
+                        string fromUserId = giftData["from_user"].ToString();
+                        int giftId;
+                        int.TryParse(giftData["gift_id"].ToString(), out giftId);
 
                         int selectedTo = RoomData.GetInstance().GetSitIndex(toUserId);
-                        int selectedIndex = StickerData.GetInstance().GetStickerIndex(aetherGiftIndexStatus);
+                        int selectedIndex = StickerData.GetInstance().GetStickerIndex(giftId);
 
-                        IngameController.GetInstance().giftPanel.selectedFrom = selectedTo;
+                        IngameController.GetInstance().giftPanel.selectedTo = selectedTo;
                         IngameController.GetInstance().SendGift(selectedIndex, false, RoomData.GetInstance().GetSitIndex(fromUserId));
                     }
                     break;
 
                 case "rae40":
-                    JsonData aetherPvtGiftData = data["data"];
+                    JsonData pvtGiftData = data["data"];
                     if (IngameController.GetInstance() != null)
                     {
-                        string fromPvtUserId = aetherPvtGiftData["from_user"].ToString();
-                        int aetherPvtGiftIndexStatus;
-                        int.TryParse(aetherPvtGiftData["gift_id"].ToString(), out aetherPvtGiftIndexStatus);
+                        string fromPvtUserId = pvtGiftData["from_user"].ToString();
+                        int pvtGiftId;
+                        int.TryParse(pvtGiftData["gift_id"].ToString(), out pvtGiftId);
 
 
-                        int selectedIndex = StickerData.GetInstance().GetStickerIndex(aetherPvtGiftIndexStatus);
+                        int selectedIndex = StickerData.GetInstance().GetStickerIndex(pvtGiftId);
 
-                        IngameController.GetInstance().giftPanel.selectedFrom = 1;
+                        IngameController.GetInstance().giftPanel.selectedTo = 1;
                         IngameController.GetInstance().SendGift(selectedIndex, true, RoomData.GetInstance().GetSitIndex(fromPvtUserId));
                     }
                     break;
@@ -997,17 +997,17 @@ public class SFServerHelper : MonoBehaviour
 
     private void NewUserJoinRoom(JsonData userData)
     {
-        string id13 = userData["id"].ToString();
-        int chips13;
-        int.TryParse(userData["chips"].ToString(), out chips13);
+        string userId = userData["id"].ToString();
+        int chips;
+        int.TryParse(userData["chips"].ToString(), out chips);
 
-        if (RoomData.GetInstance().checkPlayerExist(id13) == -1) // if user does not already have a sit
+        if (RoomData.GetInstance().checkPlayerExist(userId) == -1) // if user does not already have a sit
         {
             int seat_id;
             int.TryParse(userData["seat_id"].ToString(), out seat_id);
             seat_id -= 1; // server sends value greater by one
 
-            int user_sit = RoomData.GetInstance().MakeUserSit(id13, seat_id, chips13);
+            int user_sit = RoomData.GetInstance().MakeUserSit(userId, seat_id, chips);
             int cardstatus = 0;
             if (userData["card_status"] != null)
             {
@@ -1024,7 +1024,7 @@ public class SFServerHelper : MonoBehaviour
 
             // below params used only when user rejoins .. in all other cases will result in silent fail of extension call
             Hashtable userParams = new Hashtable();
-            userParams["uid"] = id13;
+            userParams["uid"] = userId;
 
             SendExtMsg("rae13", userParams, RoomData.GetInstance().xt_name);
         }
@@ -1034,16 +1034,16 @@ public class SFServerHelper : MonoBehaviour
             int seat_id;
             int.TryParse(userData["seat_id"].ToString(), out seat_id);
             seat_id -= 1; // server sends value greater by one
-            int user_sit = RoomData.GetInstance().GetSitIndex(id13);
+            int user_sit = RoomData.GetInstance().GetSitIndex(userId);
 
             if (RoomData.GetInstance().GetSitData(user_sit).ActualtSitId == seat_id)
             {
                 // if he is continuing from same sit then just update his chip data
-                int xp13;
-                int.TryParse(userData["xp"].ToString(), out xp13);
-                int level13;
-                int.TryParse(userData["level"].ToString(), out level13);
-                RoomData.GetInstance().UpdateSitData(id13, chips13, xp13, level13);
+                int xp;
+                int.TryParse(userData["xp"].ToString(), out xp);
+                int level;
+                int.TryParse(userData["level"].ToString(), out level);
+                RoomData.GetInstance().UpdateSitData(userId, chips, xp, level);
                 if (IngameController.GetInstance() != null)
                 {
                     IngameController.GetInstance().SitListWorld[user_sit].SetCardStatus(RoomData.GetInstance().GetSitData(user_sit));
@@ -1060,7 +1060,7 @@ public class SFServerHelper : MonoBehaviour
 
                 int cardstatus;
                 int.TryParse(userData["card_status"].ToString(), out cardstatus);
-                int new_user_sit = RoomData.GetInstance().MakeUserSit(id13, seat_id, chips13);
+                int new_user_sit = RoomData.GetInstance().MakeUserSit(userId, seat_id, chips);
                 RoomData.GetInstance().SetSitCardStatus(new_user_sit, (SitManager._CARD_STATUS)cardstatus);
                 if (IngameController.GetInstance() != null)
                 {
@@ -1069,7 +1069,7 @@ public class SFServerHelper : MonoBehaviour
 
                 // below params used only when user rejoins .. in all other cases will result in silent fail of extension call
                 Hashtable userParams = new Hashtable();
-                userParams["uid"] = id13;
+                userParams["uid"] = userId;
 
                 SendExtMsg("rae13", userParams, RoomData.GetInstance().xt_name);
             }

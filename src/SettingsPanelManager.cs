@@ -55,7 +55,7 @@ public class SettingsPanelManager : MonoBehaviour {
 		}
 	}
 
-	public void OnLogOutSuccess(object response, string value)
+	public void OnLogOutSuccess(object response, string key)
 	{
 		AMFHelper.GetInstance().ParseAMFObject(response, new AMFHelper.response(SetLogoutSuccessData), false);
 

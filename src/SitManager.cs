@@ -248,10 +248,10 @@ public class SitManager : MonoBehaviour
             pos.z = 310;
             tmpCoin.transform.position = pos;
 
-            AtoB_Lerp lermComp = tmpCoin.AddComponent<AtoB_Lerp>();
+            AtoB_Lerp lerpComp = tmpCoin.AddComponent<AtoB_Lerp>();
             if (isDealerTarget)
             {
-                lermComp.AddCompleteListener(OnCoinReachTarget);
+                lerpComp.AddCompleteListener(OnCoinReachTarget);
                 tmpCoin.name = "DealerCoin";
             }
             else
@@ -259,7 +259,7 @@ public class SitManager : MonoBehaviour
                 tmpCoin.name = "Coin";
                 if(IngameController.GetInstance().gameObject.transform.childCount >= 30)
                 {
-                    lermComp.destroyOnReach = true;
+                    lerpComp.destroyOnReach = true;
                 }
                 targetForCoin.x = Random.Range(-50f, 50f);
                 targetForCoin.y = Random.Range(-50f, 50f);
@@ -268,9 +268,9 @@ public class SitManager : MonoBehaviour
             int chipIndx = Random.Range(1, 7);
             Texture2D texChip = Resources.Load("Ingame/ChipsTexture_0" + chipIndx) as Texture2D;
             tmpCoin.transform.GetComponentInChildren<MeshRenderer>().material.mainTexture = texChip;
-            lermComp.endPos = targetForCoin;
-            lermComp.speed = 0.2f;
-            lermComp.rotate = true;
+            lerpComp.endPos = targetForCoin;
+            lerpComp.speed = 0.2f;
+            lerpComp.rotate = true;
             yield return new WaitForSeconds(0.1f);
         }
         yield return new WaitForSeconds(0.5f);
@@ -299,9 +299,9 @@ public class SitManager : MonoBehaviour
 		}
     }
 
-    public void OnCoinReachTarget(GameObject lerpComp)
+    public void OnCoinReachTarget(GameObject coin)
     {
-        Destroy(lerpComp);
+        Destroy(coin);
     }
 
     public void ResetState()

@@ -11,13 +11,13 @@ public class StaticUtil {
 		}
 		switch (symbol) {
 			case("Cr"):
-				int temp1 = value/10000000;
-				int temp2 = value%10000000;
-				int temp2Copy = (int)(temp2 / Mathf.Pow(10, 7 - decimalLimit));
-				while(temp2Copy >= Mathf.Pow(10,decimalLimit)){
-					temp2Copy = temp2Copy/10;
+				int crores = value/10000000;
+				int remainder = value%10000000;
+				int fraction = (int)(remainder / Mathf.Pow(10, 7 - decimalLimit));
+				while(fraction >= Mathf.Pow(10,decimalLimit)){
+					fraction = fraction/10;
 				}
-				result = string.Empty+temp1+"."+temp2Copy.ToString("D" + decimalLimit)+" Cr";
+				result = string.Empty+crores+"."+fraction.ToString("D" + decimalLimit)+" Cr";
 				break;
 		}
 		return result;

@@ -35,13 +35,13 @@ public class UpdateUserProfilePic : MonoBehaviour {
 		tex.LoadImage (sprite.texture.EncodeToPNG (), false);
 		tex.Apply ();
 		Vector2 centerOfCircle = new Vector2 (width / 2f, height / 2f);
-		float maxDistanceSqr = ((width < height) ? width : height) / 2f;
+		float radius = ((width < height) ? width : height) / 2f;
 		Color knockOutColor = new Color(1f,1f,1f,0f);
 		for(int y = 0; y < height; y++)
 		{
 			for(int x = 0; x < width; x++)
 			{
-				if(Vector2.Distance(centerOfCircle, new Vector2(x, y)) > maxDistanceSqr)
+				if(Vector2.Distance(centerOfCircle, new Vector2(x, y)) > radius)
 				{
 					tex.SetPixel (x,y,knockOutColor);
 				}
