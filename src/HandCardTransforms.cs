@@ -464,7 +464,6 @@ public class HandCardTransforms : MonoBehaviour
         while (avgDist > 5.0f)
         {
             avgDist = 0.0f;
-            int i = 0;
             foreach (GameObject card in cards)
             {
                 // each frame, scroll a card from current to destination
@@ -477,7 +476,6 @@ public class HandCardTransforms : MonoBehaviour
                 card.transform.localEulerAngles = Vector3.Lerp(card.transform.localEulerAngles, Vector3.zero, 0.1f);
 
                 avgDist += Vector3.Distance(card.transform.localPosition, OpenHandPos[1]);
-                i++;
             }
 
             avgDist /= 3.0f;
@@ -486,14 +484,12 @@ public class HandCardTransforms : MonoBehaviour
         }
 
         // moved to destination
-        int j = 0;
         foreach (GameObject card in cards)
         {
             // position, scale, euler setting
             card.transform.localPosition = OpenHandPos[1];
             card.transform.localScale = new Vector3(ScaleFactorOpen, ScaleFactorOpen, 1);
             card.transform.localEulerAngles = Vector3.zero;
-            j++;
         }
 
         // destination of each card
