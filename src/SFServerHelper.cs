@@ -410,9 +410,10 @@ public class SFServerHelper : MonoBehaviour
                         {
                             IngameController.GetInstance().chatPanelManager.OnTextSelect(chatMsg, true, chatUserId);
                         }
-                        if (RoomData.GetInstance().GetSitIndex(chatUserId) != -1)
+                        int chatSit = RoomData.GetInstance().GetSitIndex(chatUserId);
+                        if (chatSit != -1)
                         {
-                            IngameController.GetInstance().SitListWorld[RoomData.GetInstance().GetSitIndex(chatUserId)].speechBubble.ShowSpeech(chatMsg);
+                            IngameController.GetInstance().SitListWorld[chatSit].speechBubble.ShowSpeech(chatMsg);
                         }
                     }
                     break;

@@ -14,9 +14,6 @@ public class StaticUtil {
 				int crores = value/10000000;
 				int remainder = value%10000000;
 				int fraction = (int)(remainder / Mathf.Pow(10, 7 - decimalLimit));
-				while(fraction >= Mathf.Pow(10,decimalLimit)){
-					fraction = fraction/10;
-				}
 				result = string.Empty+crores+"."+fraction.ToString("D" + decimalLimit)+" Cr";
 				break;
 		}
